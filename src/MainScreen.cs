@@ -90,11 +90,11 @@ namespace _52Pickup
 
 		private AnimatingScoreData[] movingTrickScoreUp = new AnimatingScoreData[52];
 
-		private ScreenPositions pileScreenPositions = new ScreenPositions(ID.PileBox);
-		private ScreenPositions leftTrickScreenPositions = new ScreenPositions(ID.LeftTrickBox);
-		private ScreenPositions rightTrickScreenPositions = new ScreenPositions(ID.RightTrickBox);
-		private ScreenPositions discardScreenPositions = new ScreenPositions(ID.DumpBox);
-		private ScreenPositions sourceScreenPositions = new ScreenPositions(ID.LiveBox);
+		private ScreenPositions pileScreenPositions = new ScreenPositions(PILE_IDS.pile);
+		private ScreenPositions leftTrickScreenPositions = new ScreenPositions(PILE_IDS.leftTrick);
+		private ScreenPositions rightTrickScreenPositions = new ScreenPositions(PILE_IDS.rightTrick);
+		private ScreenPositions discardScreenPositions = new ScreenPositions(PILE_IDS.discard);
+		private ScreenPositions sourceScreenPositions = new ScreenPositions(PILE_IDS.source);
 
 		private CardDeck cardDeck = new CardDeck();
 		private GameImages gameImages = new GameImages();
@@ -212,6 +212,7 @@ namespace _52Pickup
 			Resize += new EventHandler(MainScreen_Resize);
 			FormClosing += new FormClosingEventHandler(MainScreen_Closing);
 			DragDrop += new DragEventHandler(MainScreen_DragDrop);
+			DragEnter += new DragEventHandler(MainScreen_DragEnter);
 			MouseDoubleClick += new MouseEventHandler(MainScreen_MouseDoubleClick);
 
 			if (GameStatus.netEnabled)
@@ -229,6 +230,15 @@ namespace _52Pickup
 				GameStatus.state == GameStates.NOT_PLAYING)
 				if (layoutButtonDrawer.IsOverButton(e.Location) != null)
 					StartGame();
+		}
+
+		/// <summary>
+		/// DragDrop is raised only if DragEnter accepts the drag, so text is accepted here.
+		/// </summary>
+		private void MainScreen_DragEnter(object sender, DragEventArgs e)
+		{
+			if (e.Data.GetDataPresent(DataFormats.Text))
+				e.Effect = DragDropEffects.Copy;
 		}
 
 		private void MainScreen_DragDrop(object sender, DragEventArgs e)
@@ -577,23 +587,23 @@ namespace _52Pickup
 				if (aoActiveData[e.info-1].destPile == leftTrickScreenPositions && 
 					aoActiveData[e.info-1].destPile == aoActiveData[e.info-1].startPile)
 				{
-					AOActiveData.pileStartRefCount[ID.LeftTrickBox]--;
-					AOActiveData.pileEndRefCount[ID.LeftTrickBox]--;
+					AOActiveData.pileStartRefCount[PILE_IDS.leftTrick]--;
+					AOActiveData.pileEndRefCount[PILE_IDS.leftTrick]--;
 					aoActiveData[e.info-1].Clear();
 					return;
 				}
 				else if (aoActiveData[e.info-1].destPile == rightTrickScreenPositions && 
 					aoActiveData[e.info-1].destPile == aoActiveData[e.info-1].startPile)
 				{
-					AOActiveData.pileStartRefCount[ID.RightTrickBox]--;
-					AOActiveData.pileEndRefCount[ID.RightTrickBox]--;
+					AOActiveData.pileStartRefCount[PILE_IDS.rightTrick]--;
+					AOActiveData.pileEndRefCount[PILE_IDS.rightTrick]--;
 					aoActiveData[e.info-1].Clear();
 					return;
 				}
 				else if (aoActiveData[e.info-1].destPile == leftTrickScreenPositions)
 				{
-					AOActiveData.pileStartRefCount[ID.PileBox]--;
-					AOActiveData.pileEndRefCount[ID.LeftTrickBox]--;
+					AOActiveData.pileStartRefCount[PILE_IDS.pile]--;
+					AOActiveData.pileEndRefCount[PILE_IDS.leftTrick]--;
 					if (droppingTrickScore[e.info-1].score > 0)
 						AnimateTrickScoreDown(1, 
 							aoActiveData[e.info-1].placeInDestPile,
@@ -602,8 +612,8 @@ namespace _52Pickup
 				}
 				else if (aoActiveData[e.info-1].destPile == rightTrickScreenPositions)
 				{
-					AOActiveData.pileStartRefCount[ID.PileBox]--;
-					AOActiveData.pileEndRefCount[ID.RightTrickBox]--;
+					AOActiveData.pileStartRefCount[PILE_IDS.pile]--;
+					AOActiveData.pileEndRefCount[PILE_IDS.rightTrick]--;
 					if (droppingTrickScore[e.info-1].score > 0)
 						AnimateTrickScoreDown(2, 
 							aoActiveData[e.info-1].placeInDestPile,
@@ -615,13 +625,13 @@ namespace _52Pickup
 					// Trick to dump. The source count is lowered only for the trick the card came
 					// from.
 					if (aoActiveData[e.info-1].startPile == leftTrickScreenPositions)
-						AOActiveData.pileStartRefCount[ID.LeftTrickBox]--;
+						AOActiveData.pileStartRefCount[PILE_IDS.leftTrick]--;
 					if (aoActiveData[e.info-1].startPile == rightTrickScreenPositions)
-						AOActiveData.pileStartRefCount[ID.RightTrickBox]--;
-					AOActiveData.pileEndRefCount[ID.DumpBox]--;
+						AOActiveData.pileStartRefCount[PILE_IDS.rightTrick]--;
+					AOActiveData.pileEndRefCount[PILE_IDS.discard]--;
 					// CallTrick shows the wait cursor. It is cleared only when no card is still
 					// headed for the dump.
-					if (AOActiveData.pileEndRefCount[ID.DumpBox] == 0)
+					if (AOActiveData.pileEndRefCount[PILE_IDS.discard] == 0)
 						Cursor = Cursors.Default;
 
 					if (movingTrickScoreUp[e.info-1].score > 0)
@@ -1717,22 +1727,22 @@ namespace _52Pickup
 				case 1:
 					// A pile card may not go into the selected trick while cards are still leaving
 					// that trick.
-					if (AOActiveData.pileStartRefCount[ID.LeftTrickBox] > 0)
+					if (AOActiveData.pileStartRefCount[PILE_IDS.leftTrick] > 0)
 						if (GameStatus.selectedTrick == 1)
 							break;
-					if (AOActiveData.pileStartRefCount[ID.RightTrickBox] > 0)
+					if (AOActiveData.pileStartRefCount[PILE_IDS.rightTrick] > 0)
 						if (GameStatus.selectedTrick == 2)
 							break;
 					PileCardHit(tmpWhiPlace);
 					break;
 				case 2:
 					// A trick cannot be called while any card is flying into or out of it.
-					if (AOActiveData.pileEndRefCount[ID.LeftTrickBox] > 0 || AOActiveData.pileStartRefCount[ID.LeftTrickBox] > 0)
+					if (AOActiveData.pileEndRefCount[PILE_IDS.leftTrick] > 0 || AOActiveData.pileStartRefCount[PILE_IDS.leftTrick] > 0)
 						break;
 					TrickHit(1);
 					break;
 				case 3:
-					if (AOActiveData.pileEndRefCount[ID.RightTrickBox] > 0 || AOActiveData.pileStartRefCount[ID.RightTrickBox] > 0)
+					if (AOActiveData.pileEndRefCount[PILE_IDS.rightTrick] > 0 || AOActiveData.pileStartRefCount[PILE_IDS.rightTrick] > 0)
 						break;
 					TrickHit(2);
 					break;
@@ -3360,29 +3370,29 @@ namespace _52Pickup
 			// Cards leaving the live box are not counted as a source.
 			switch (p_srcPile.ID)
 			{
-				case ID.LeftTrickBox:
-					AOActiveData.pileStartRefCount[ID.LeftTrickBox]++;
+				case PILE_IDS.leftTrick:
+					AOActiveData.pileStartRefCount[PILE_IDS.leftTrick]++;
 					break;
-				case ID.RightTrickBox:
-					AOActiveData.pileStartRefCount[ID.RightTrickBox]++;
+				case PILE_IDS.rightTrick:
+					AOActiveData.pileStartRefCount[PILE_IDS.rightTrick]++;
 					break;
-				case ID.PileBox:
-					AOActiveData.pileStartRefCount[ID.PileBox]++;
+				case PILE_IDS.pile:
+					AOActiveData.pileStartRefCount[PILE_IDS.pile]++;
 					break;
 			}
 			switch (p_destPile.ID)
 			{
-				case ID.LeftTrickBox:
-					AOActiveData.pileEndRefCount[ID.LeftTrickBox]++;
+				case PILE_IDS.leftTrick:
+					AOActiveData.pileEndRefCount[PILE_IDS.leftTrick]++;
 					break;
-				case ID.RightTrickBox:
-					AOActiveData.pileEndRefCount[ID.RightTrickBox]++;
+				case PILE_IDS.rightTrick:
+					AOActiveData.pileEndRefCount[PILE_IDS.rightTrick]++;
 					break;
-				case ID.PileBox:
-					AOActiveData.pileEndRefCount[ID.PileBox]++;
+				case PILE_IDS.pile:
+					AOActiveData.pileEndRefCount[PILE_IDS.pile]++;
 					break;
-				case ID.DumpBox:
-					AOActiveData.pileEndRefCount[ID.DumpBox]++;
+				case PILE_IDS.discard:
+					AOActiveData.pileEndRefCount[PILE_IDS.discard]++;
 					break;
 			}
 

@@ -1,0 +1,100 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace _52Pickup.Tests
+{
+	public class FrontPageTests
+	{
+		public FrontPageTests()
+		{
+			Game.ClearData();
+		}
+
+		[Fact]
+		public void FirstStartShowsFrontPageWithGettingStarted()
+		{
+			using (Game g = new Game(true))
+			{
+				Assert.Equal(GameStates.JUST_OPENED, GameStatus.state);
+				Assert.True(GameStatus.showingFirstTime);
+				Assert.Equal(8, GameStatus.pileLists.GetLength(0));
+				Assert.True(SeedManager.VerifyPhrase(g.Get<SeedManager>("seedManager").seedName));
+				g.RunUntil(() => g.Get<AnimationManager>("animations").running);
+				g.Click(new Point(100, 150));
+				Assert.False(GameStatus.showingFirstTime);
+			}
+		}
+
+		[Fact]
+		public void ChoosingALayoutShowsItsNameAndTopScoreAndDoubleClickStartsIt()
+		{
+			ScoreBoard board = new ScoreBoard(Game.DataFile("scores.xml"));
+			board.board = "Tracks.txt";
+			board.SaveNewScore(new string[] { "Ann", "", "120", "happy red fox", DateTime.Now.Ticks.ToString() }, 1);
+			using (Game g = new Game())
+			{
+				g.Click(coors.drBtnFPLayoutTracks);
+				Assert.Equal("Tracks.txt", GameStatus.strLayoutChoice);
+				Assert.Equal("Tracks", GameStatus.pileName);
+				Assert.Equal(120, GameStatus.highScore);
+				Assert.Equal("Ann", GameStatus.highScoreNetPlayer);
+				g.Call("MainScreen_MouseDoubleClick", g.Screen, new MouseEventArgs(MouseButtons.Left, 2, coors.drBtnFPLayoutTracks.X + 5, coors.drBtnFPLayoutTracks.Y + 5, 0));
+				Assert.Equal(GameStates.DEALING, GameStatus.state);
+			}
+		}
+
+		[Fact]
+		public void PlayPhraseIsMadePastedOrDroppedAndReplaysTheSameDeal()
+		{
+			using (Game g = new Game())
+			{
+				SeedManager seeds = g.Get<SeedManager>("seedManager");
+				string first = seeds.seedName;
+				g.Click(coors.drBtnFPPlayPhrase);
+				Assert.NotEqual(first, seeds.seedName);
+				Assert.True(SeedManager.VerifyPhrase(seeds.seedName));
+
+				Clipboard.SetText("happy red fox");
+				g.Key(Keys.Control | Keys.V);
+				Assert.Equal("happy red fox", seeds.seedName);
+
+				DataObject data = new DataObject(DataFormats.Text, " tiny blue whale ");
+				DragEventArgs drag = new DragEventArgs(data, 0, 10, 10, DragDropEffects.All, DragDropEffects.None);
+				g.Call("MainScreen_DragEnter", g.Screen, drag);
+				Assert.Equal(DragDropEffects.Copy, drag.Effect);
+				g.Call("MainScreen_DragDrop", g.Screen, drag);
+				Assert.Equal("tiny blue whale", seeds.seedName);
+
+				g.AnswerMessage(DialogResult.OK);
+				g.Call("MainScreen_DragDrop", g.Screen, new DragEventArgs(new DataObject(DataFormats.Text, "not a phrase"), 0, 10, 10, DragDropEffects.All, DragDropEffects.Copy));
+				Assert.Equal("Invalid play phrase. See help for more information", g.Messages[0]);
+				Assert.Equal("tiny blue whale", seeds.seedName);
+
+				string deal = Deal(g);
+				g.Call("ClearGame");
+				Assert.Equal(deal, Deal(g));
+			}
+		}
+
+		/// <summary>
+		/// Deals the stored phrase on the current layout, laying the cards at once with a click,
+		/// and lists which card lies where.
+		/// </summary>
+		public static string Deal(Game p_g)
+		{
+			p_g.Call("StartGame");
+			p_g.Frames(2);
+			p_g.Click(new Point(400, 300));
+			Assert.Equal(GameStates.PLAYING, GameStatus.state);
+			ScreenPositions pile = p_g.Get<ScreenPositions>("pileScreenPositions");
+			Assert.Equal(52, pile.NumCards);
+			string deal = "";
+			for (int i = 0; i < pile.MaxPositionsUsed; i++)
+				if (pile.GetCardAtPlace(i) != null)
+					deal += i + ":" + pile.GetCardAtPlace(i).index + " ";
+			return deal;
+		}
+	}
+}
