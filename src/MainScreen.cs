@@ -3083,6 +3083,8 @@ namespace _52Pickup
 			if (qNode != null)
 			{
 				string[] tmp = qNode.InnerText.Split(',');
+				// Mono centres a CenterScreen form after Load, so the saved place needs Manual.
+				StartPosition = FormStartPosition.Manual;
 				SetDesktopLocation(Convert.ToInt32(tmp[0]), Convert.ToInt32(tmp[1]));
 			}
 			

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -78,6 +79,70 @@ namespace _52Pickup.Tests
 			}
 		}
 
+		[Fact]
+		public void TutorialPlaysChessboardWithSeedFiveAndReturnsAfterThreePages()
+		{
+			using (Game g = new Game())
+			{
+				g.Click(coors.drBtnFPLayoutTight);
+				g.Click(coors.drBtnFPHelpTutorial);
+				Assert.Equal(GameStates.TUTORIAL, GameStatus.state);
+				Assert.Equal("Chessboard.txt", GameStatus.strLayoutChoice);
+				string deal = Layout(g);
+				Assert.Equal(52, g.Get<ScreenPositions>("pileScreenPositions").NumCards);
+				object tutor = g.Get<object>("tutorialManager");
+				g.RunUntil(() => ((Point)tutor.GetType().GetProperty("pointerPosition").GetValue(tutor)).X != -1);
+				g.Click(new Point(400, 300));
+				g.Click(new Point(400, 300));
+				Assert.Equal(3, GameStatus.tutorialPage);
+				g.Click(new Point(400, 300));
+				Assert.Equal(GameStates.NOT_PLAYING, GameStatus.state);
+				Assert.Equal("Tight.txt", GameStatus.strLayoutChoice);
+				g.Click(coors.drBtnFPHelpTutorial);
+				Assert.Equal(deal, Layout(g));
+			}
+		}
+
+		[Fact]
+		public void HelpOverlaysOpenFromTheFrontPageAndCloseOnAClick()
+		{
+			using (Game g = new Game())
+			{
+				foreach (Rectangle button in new Rectangle[] { coors.drBtnFPHelpGamePlay, coors.drBtnFPHelpPlayPhrase, coors.drBtnFPHelpInternet, coors.drBtnFPHelpAbout })
+				{
+					g.Click(button);
+					Assert.True(GameStatus.showingHelp || GameStatus.showingPlayPhraseHelp || GameStatus.showingInternetHelp || GameStatus.showingAboutScreen);
+					g.Frames(1);
+					g.Click(new Point(50, 50));
+					Assert.False(GameStatus.showingHelp || GameStatus.showingPlayPhraseHelp || GameStatus.showingInternetHelp || GameStatus.showingAboutScreen);
+				}
+			}
+		}
+
+		[Fact]
+		public void EscapeAsksToQuitAndClosingSavesSettingsForTheNextStart()
+		{
+			using (Game g = new Game())
+			{
+				g.Click(coors.drBtnFPLayoutTight);
+				g.Screen.Location = new Point(40, 30);
+				g.AnswerMessage(DialogResult.No);
+				g.Key(Keys.Escape);
+				Assert.Equal("Are you sure you want to quit?", g.Messages[0]);
+				Assert.False(g.Screen.IsDisposed);
+				g.AnswerMessage(DialogResult.Yes);
+				g.Key(Keys.Escape);
+				Assert.True(g.Screen.IsDisposed);
+			}
+			Assert.Contains("<layout>Tight.txt</layout>", File.ReadAllText(Game.DataFile("settings.xml")));
+			using (Game g = new Game())
+			{
+				Assert.False(GameStatus.showingFirstTime);
+				Assert.Equal("Tight", GameStatus.pileName);
+				Assert.Equal(new Point(40, 30), g.Screen.Location);
+			}
+		}
+
 		/// <summary>
 		/// Deals the stored phrase on the current layout, laying the cards at once with a click,
 		/// and lists which card lies where.
@@ -88,6 +153,11 @@ namespace _52Pickup.Tests
 			p_g.Frames(2);
 			p_g.Click(new Point(400, 300));
 			Assert.Equal(GameStates.PLAYING, GameStatus.state);
+			return Layout(p_g);
+		}
+
+		public static string Layout(Game p_g)
+		{
 			ScreenPositions pile = p_g.Get<ScreenPositions>("pileScreenPositions");
 			Assert.Equal(52, pile.NumCards);
 			string deal = "";

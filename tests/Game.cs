@@ -139,6 +139,14 @@ namespace _52Pickup.Tests
 			answers.Add(p_answer);
 		}
 
+		/// <summary>
+		/// How many answers wait for their dialog.
+		/// </summary>
+		public int Pending
+		{
+			get { return answers.Count; }
+		}
+
 		public void AnswerMessage(DialogResult p_result)
 		{
 			Answer(f =>
