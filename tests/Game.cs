@@ -79,6 +79,11 @@ namespace _52Pickup.Tests
 			return (T)typeof(MainScreen).GetField(p_field, ANY).GetValue(Screen);
 		}
 
+		public void Set(string p_field, object p_value)
+		{
+			typeof(MainScreen).GetField(p_field, ANY).SetValue(Screen, p_value);
+		}
+
 		/// <summary>
 		/// A click or a pointer move at a point of the 800x600 scene, through the window's own
 		/// mouse handlers.
