@@ -46,10 +46,14 @@ namespace _52Pickup.Tests
 			Application.DoEvents();
 		}
 
+		/// <summary>
+		/// No scores or players, and settings as a player left them with net play off.
+		/// </summary>
 		public static void ClearData()
 		{
 			foreach (string name in new string[] { "scores.xml", "scores-net.xml", "users.xml" })
 				File.Delete(DataFile(name));
+			File.WriteAllText(DataFile("settings.xml"), "<settings><layout>Random.txt</layout><playnet>False</playnet></settings>");
 		}
 
 		public void Dispose()
@@ -63,7 +67,8 @@ namespace _52Pickup.Tests
 		public object Call(string p_method, params object[] p_args)
 		{
 			MethodInfo m = typeof(MainScreen).GetMethods(ANY).First(x => x.Name == p_method && x.GetParameters().Length == p_args.Length
-				&& x.GetParameters().Select((p, i) => p_args[i] == null || p.ParameterType.IsInstanceOfType(p_args[i])).All(ok => ok));
+				&& x.GetParameters().Select((p, i) => p_args[i] == null
+				|| (p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).IsInstanceOfType(p_args[i])).All(ok => ok));
 			try
 			{
 				return m.Invoke(Screen, p_args);
@@ -120,7 +125,8 @@ namespace _52Pickup.Tests
 			while (!p_done())
 			{
 				if (DateTime.Now > end)
-					throw new TimeoutException("game did not reach the expected state; state " + GameStatus.state);
+					throw new TimeoutException("game did not reach the expected state; state " + GameStatus.state + "; messages: "
+						+ string.Join(" | ", Messages.ToArray()) + "; net results: " + string.Join(" | ", GameStatus.internetResultsQueue.ToArray()));
 				Frames(1);
 			}
 		}

@@ -45,56 +45,66 @@ namespace _52Pickup.Tests
 			p_g.RunUntil(() => AOActiveData.pileEndRefCount[PILE_IDS.discard] == 0);
 		}
 
+		/// <summary>
+		/// Deals "happy red fox" on Chessboard and plays it with debug1 to its end: two cards
+		/// that go together into the left trick (a third that does not is refused), the trick
+		/// called, then one more card and call. Returns the points made.
+		/// </summary>
+		public static int PlayShortGame(Game p_g)
+		{
+			p_g.Click(coors.drBtnFPLayoutChessboard);
+			p_g.Get<SeedManager>("seedManager").seedName = "happy red fox";
+			FrontPageTests.Deal(p_g);
+			ScreenPositions pile = p_g.Get<ScreenPositions>("pileScreenPositions");
+			ScreenPositions left = p_g.Get<ScreenPositions>("leftTrickScreenPositions");
+			int[] free = Uncovered(pile);
+			int first = -1, second = -1;
+			foreach (int a in free)
+				foreach (int b in free)
+				{
+					int na = pile.GetCardAtPlace(a).number, nb = pile.GetCardAtPlace(b).number;
+					if (a != b && (nb == na || nb == na - 1))
+					{
+						first = a;
+						second = b;
+					}
+				}
+			int wrong = Array.Find(free, p => p != first && p != second && pile.GetCardAtPlace(p).number != pile.GetCardAtPlace(first).number
+				&& pile.GetCardAtPlace(p).number != pile.GetCardAtPlace(first).number - 1 && pile.GetCardAtPlace(p).number != 13);
+
+			MoveToLeftTrick(p_g, first);
+			Assert.Equal(1, left.NumCards);
+			Assert.Equal(51, pile.NumCards);
+			MoveToLeftTrick(p_g, wrong);
+			Assert.Equal(1, left.NumCards);
+			MoveToLeftTrick(p_g, second);
+			Assert.Equal(2, left.NumCards);
+			Assert.True(GameStatus.trick1Score > 0);
+			int points = GameStatus.trick1Score;
+
+			CallLeftTrick(p_g);
+			p_g.RunUntil(() => GameStatus.player1Score == points);
+			Assert.Equal(0, GameStatus.trick1Score);
+			Assert.Equal(0, left.NumCards);
+			Assert.Equal(2, p_g.Get<ScreenPositions>("discardScreenPositions").NumCards);
+
+			MoveToLeftTrick(p_g, Uncovered(pile)[0]);
+			CallLeftTrick(p_g);
+			return points;
+		}
+
 		[Fact]
 		public void PlayingMovesCardsByTheRuleCallsTricksAndSavesTheHighScore()
 		{
 			using (Game g = new Game(false, true))
 			{
-				g.Click(coors.drBtnFPLayoutChessboard);
-				g.Get<SeedManager>("seedManager").seedName = "happy red fox";
-				FrontPageTests.Deal(g);
-				ScreenPositions pile = g.Get<ScreenPositions>("pileScreenPositions");
-				ScreenPositions left = g.Get<ScreenPositions>("leftTrickScreenPositions");
-				int[] free = Uncovered(pile);
-				int first = -1, second = -1;
-				foreach (int a in free)
-					foreach (int b in free)
-					{
-						int na = pile.GetCardAtPlace(a).number, nb = pile.GetCardAtPlace(b).number;
-						if (a != b && (nb == na || nb == na - 1))
-						{
-							first = a;
-							second = b;
-						}
-					}
-				Assert.True(first >= 0, "the deal has no two uncovered cards that go together");
-				int wrong = Array.Find(free, p => p != first && p != second && pile.GetCardAtPlace(p).number != pile.GetCardAtPlace(first).number
-					&& pile.GetCardAtPlace(p).number != pile.GetCardAtPlace(first).number - 1 && pile.GetCardAtPlace(p).number != 13);
-
-				MoveToLeftTrick(g, first);
-				Assert.Equal(1, left.NumCards);
-				Assert.Equal(51, pile.NumCards);
-				MoveToLeftTrick(g, wrong);
-				Assert.Equal(1, left.NumCards);
-				MoveToLeftTrick(g, second);
-				Assert.Equal(2, left.NumCards);
-				Assert.True(GameStatus.trick1Score > 0);
-				int points = GameStatus.trick1Score;
-
-				CallLeftTrick(g);
-				g.RunUntil(() => GameStatus.player1Score == points);
-				Assert.Equal(0, GameStatus.trick1Score);
-				Assert.Equal(0, left.NumCards);
-				Assert.Equal(2, g.Get<ScreenPositions>("discardScreenPositions").NumCards);
-
-				MoveToLeftTrick(g, Uncovered(pile)[0]);
 				g.AnswerDialog<ScoreList>(d => Game.Find<TextBox>(d, t => true).Text = "Tester", "OK");
-				CallLeftTrick(g);
+				int points = PlayShortGame(g);
 				g.RunUntil(() => GameStatus.state == GameStates.GAME_OVER && File.Exists(Game.DataFile("scores.xml"))
 					&& File.ReadAllText(Game.DataFile("scores.xml")).Contains("Tester"));
 				ScoreBoard board = new ScoreBoard(Game.DataFile("scores.xml"), "Chessboard.txt");
 				Assert.Equal(points, board.GetHighScore());
-				Assert.Equal(g.Get<SeedManager>("seedManager").seedName, board.boardRows[0]["seed"]);
+				Assert.Equal("happy red fox", board.boardRows[0]["seed"]);
 			}
 		}
 

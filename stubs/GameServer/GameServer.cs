@@ -74,6 +74,10 @@ namespace _52Pickup.Stubs
 				{
 					return;
 				}
+				catch (InvalidOperationException)
+				{
+					return;
+				}
 				using (client)
 				{
 					NetworkStream stream = client.GetStream();
