@@ -5,4 +5,9 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests -v q -nologo
 runner=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
-MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/52Pickup.Tests.dll -parallel none -noshadow
+log=$(mktemp)
+MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/52Pickup.Tests.dll -parallel none -noshadow | tee "$log"
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$log" |
+	while read -r total errors failed skipped; do
+		echo "tests: $((total - errors - failed - skipped)) passed, $((errors + failed)) failed, $skipped skipped"
+	done
