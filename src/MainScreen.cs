@@ -1423,13 +1423,19 @@ namespace _52Pickup
 					GameStatus.internetNickname = "";
 					GameStatus.internetPassword = "";
 
-					if (MessageBox.Show("Would you like to try a different nickname?",
-						"Nickname (" 
-						+ (string)p_htParameters["nickname"] + ") already taken", 
-						MessageBoxButtons.YesNo) == DialogResult.Yes)
+					// This runs on the worker, so its forms open on the UI thread, where a new
+					// sign-up can wait for the worker to finish.
+					string nickname = (string)p_htParameters["nickname"];
+					BeginInvoke(new MethodInvoker(delegate
 					{
-						UIInternetSetup();
-					}
+						if (MessageBox.Show("Would you like to try a different nickname?",
+							"Nickname (" 
+							+ nickname + ") already taken", 
+							MessageBoxButtons.YesNo) == DialogResult.Yes)
+						{
+							UIInternetSetup();
+						}
+					}));
 				}
 				else
 				{
@@ -1437,9 +1443,12 @@ namespace _52Pickup
 					GameStatus.internetNickname = "";
 					GameStatus.internetPassword = "";
 
-					MessageBox.Show("We could not sign you up at the moment. Please try again later.",
-									"Server error",
-									MessageBoxButtons.OK);
+					BeginInvoke(new MethodInvoker(delegate
+					{
+						MessageBox.Show("We could not sign you up at the moment. Please try again later.",
+										"Server error",
+										MessageBoxButtons.OK);
+					}));
 				}
 			}
 			catch (Exception)

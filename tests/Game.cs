@@ -19,7 +19,7 @@ namespace _52Pickup.Tests
 		public MainScreen Screen;
 		public ArrayList Messages = new ArrayList();
 		private ArrayList answers = ArrayList.Synchronized(new ArrayList());
-		private ArrayList seen = new ArrayList();
+		private Hashtable seen = new Hashtable();
 		private ArrayList answered = new ArrayList();
 		private System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
 		const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -58,6 +58,10 @@ namespace _52Pickup.Tests
 
 		public void Dispose()
 		{
+			// A net call still running would write the data files of the next test.
+			System.ComponentModel.BackgroundWorker worker = Get<System.ComponentModel.BackgroundWorker>("backgroundWorker1");
+			for (DateTime end = DateTime.Now.AddSeconds(20); worker.IsBusy && DateTime.Now < end; Thread.Sleep(20))
+				Application.DoEvents();
 			timer.Stop();
 			if (!Screen.IsDisposed)
 				Screen.Close();
@@ -75,7 +79,8 @@ namespace _52Pickup.Tests
 			}
 			catch (TargetInvocationException e)
 			{
-				throw e.InnerException;
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				throw;
 			}
 		}
 
@@ -169,21 +174,33 @@ namespace _52Pickup.Tests
 			});
 		}
 
+		/// <summary>
+		/// A dialog that no answer expects is closed after five seconds, so that the test fails
+		/// with its text instead of hanging.
+		/// </summary>
 		private void AnswerOpenDialogs()
 		{
 			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 			{
 				if (f == Screen || !f.Visible || answered.Contains(f))
 					continue;
-				if (!seen.Contains(f) && f.GetType().Name == "MessageBoxForm")
-					Messages.Add(f.GetType().GetField("msgbox_text", ANY).GetValue(f));
-				seen.Add(f);
+				if (!seen.ContainsKey(f))
+				{
+					seen[f] = DateTime.Now;
+					if (f.GetType().Name == "MessageBoxForm")
+						Messages.Add(f.GetType().GetField("msgbox_text", ANY).GetValue(f));
+				}
 				Func<Form, bool> answer = answers.Cast<Func<Form, bool>>().FirstOrDefault(a => a(f));
 				if (answer != null)
-				{
-					answered.Add(f);
 					answers.Remove(answer);
+				else if (DateTime.Now.Subtract((DateTime)seen[f]).TotalSeconds < 5)
+					continue;
+				else
+				{
+					Messages.Add("unanswered " + f.GetType().Name + " " + f.Text);
+					f.Close();
 				}
+				answered.Add(f);
 			}
 		}
 

@@ -84,6 +84,14 @@ namespace _52Pickup.Tests
 			p_g.RunUntil(() => GameStatus.internetResultsQueue.Contains(p_result));
 		}
 
+		/// <summary>
+		/// Waits for the net calls made so far, which share the net board's file.
+		/// </summary>
+		static void RunUntilResults(Game p_g, int p_count)
+		{
+			p_g.RunUntil(() => GameStatus.internetResultsQueue.Count == p_count);
+		}
+
 		static void SaveLocalUser(string p_nick, string p_password, string p_location)
 		{
 			Users users = new Users();
@@ -143,12 +151,15 @@ namespace _52Pickup.Tests
 
 				g.AnswerDialog<InternetSetup>(d => d.Controls.OfType<TextBox>().First().Text = "Bob", "OK");
 				g.AnswerMessage(DialogResult.Yes);
-				g.AnswerMessage(DialogResult.No);
+				g.AnswerMessage(DialogResult.Yes);
+				g.AnswerDialog<InternetSetup>(d => d.Controls.OfType<TextBox>().First().Text = "Bob2", "OK");
+				g.AnswerMessage(DialogResult.Yes);
 				g.Click(coors.drBtnFPCreatePlayer);
 				RunUntilResult(g, "Sign-up failed: 'Bob' already taken");
-				g.RunUntil(() => g.Messages.Contains("Would you like to try a different nickname?"));
-				g.RunUntil(() => g.Pending == 0);
-				Assert.Equal("", GameStatus.internetNickname);
+				RunUntilResult(g, "New sign up: failure");
+				RunUntilResult(g, "New sign up: success");
+				Assert.Equal("Would you like to try a different nickname?", g.Messages[g.Messages.Count - 2]);
+				Assert.Equal("Bob2", GameStatus.internetNickname);
 			}
 		}
 
@@ -164,7 +175,7 @@ namespace _52Pickup.Tests
 				Assert.Equal("Lia", GameStatus.internetNickname);
 				Assert.Equal("123", GameStatus.internetPassword);
 				Assert.Equal("Oslo", GameStatus.playerLocation);
-				g.RunUntil(() => GameStatus.internetResultsQueue.Count == 2);
+				RunUntilResults(g, 2);
 			}
 		}
 
@@ -178,6 +189,7 @@ namespace _52Pickup.Tests
 				g.Click(YES);
 				RunUntilResult(g, "Load internet highs: success");
 				LogIn(g);
+				RunUntilResults(g, 2);
 				int points = PlayTests.PlayShortGame(g);
 				RunUntilResult(g, "Set net score: success");
 				Assert.StartsWith("Congratulations", GameStatus.gameOverMessage);
@@ -240,6 +252,7 @@ namespace _52Pickup.Tests
 				g.AnswerMessage(DialogResult.OK);
 				Hashtable ht = new Hashtable { { "nickname", "Nina" }, { "location", "Rome" } };
 				Assert.Equal("failure", ((string[])g.Call("SubmitInternetSetup", ht))[0]);
+				g.RunUntil(() => g.Pending == 0);
 				Assert.Equal("We could not sign you up at the moment. Please try again later.", g.Messages[0]);
 				Assert.Contains("Sign-up failed: database down", GameStatus.internetResultsQueue.ToArray());
 				Assert.Equal("", GameStatus.internetNickname);
