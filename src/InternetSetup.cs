@@ -6,20 +6,13 @@ namespace _52Pickup
 	/// <summary>
 	/// The sign-up form for a new Internet player.
 	/// </summary>
-	public class InternetSetup : Form
+	public class InternetSetup : GameDialog
 	{
 		public string nickname = "", ageRange = "", gender = "", location = "", email = "", getFrom = "";
 
-		public InternetSetup()
+		public InternetSetup() : base("Create a player", "internet-signup-screen.png")
 		{
-			Text = "Create a player";
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
-			BackColor = Color.FromArgb(79, 77, 210);
-			BackgroundImage = new ResourceLoader().LoadBitmap("internet-signup-screen.png");
 			ClientSize = new Size(360, 250);
-
 			string[] labels = { "Nickname:", "Age:", "Gender:", "Location:", "E-mail:", "Heard of us from:" };
 			Control[] fields = {
 				new TextBox(),
@@ -30,18 +23,12 @@ namespace _52Pickup
 				new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { "A friend", "A web search", "A download site", "A magazine", "Other" } } };
 			for (int i = 0; i < labels.Length; i++)
 			{
-				Controls.Add(new Label { Text = labels[i], Location = new Point(12, 16 + 32 * i), AutoSize = true, ForeColor = Color.White, BackColor = Color.Transparent });
+				AddLabel(labels[i], 12, 16 + 32 * i);
 				fields[i].SetBounds(140, 12 + 32 * i, 208, 24);
 				Controls.Add(fields[i]);
 			}
 
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Bounds = new Rectangle(176, 212, 80, 26) };
-			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Bounds = new Rectangle(268, 212, 80, 26) };
-			Controls.Add(ok);
-			Controls.Add(cancel);
-			AcceptButton = ok;
-			CancelButton = cancel;
-			ok.Click += delegate
+			AddButton("OK", DialogResult.OK, 2).Click += delegate
 			{
 				nickname = fields[0].Text;
 				ageRange = fields[1].Text;
@@ -50,6 +37,7 @@ namespace _52Pickup
 				email = fields[4].Text;
 				getFrom = fields[5].Text;
 			};
+			AddButton("Cancel", DialogResult.Cancel, 1);
 		}
 	}
 }

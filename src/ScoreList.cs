@@ -8,7 +8,7 @@ namespace _52Pickup
 	/// <summary>
 	/// A layout's local high score board, drawn by ScoreboardUI over the list box's rows.
 	/// </summary>
-	public class ScoreList : Form
+	public class ScoreList : GameDialog
 	{
 		/// <summary>
 		/// 1-based rank of the row chosen to replay; 0 when none was chosen.
@@ -26,14 +26,12 @@ namespace _52Pickup
 		/// <summary>
 		/// Viewing: a row holding a score can be played again with the same deal.
 		/// </summary>
-		public ScoreList(Hashtable[] p_rows, string p_pileName)
+		public ScoreList(Hashtable[] p_rows, string p_pileName) : base(p_pileName, "high-score-background.png")
 		{
-			Setup(p_rows, p_pileName, "Select a previous game to replay the identical deal");
+			Setup(p_rows, "Select a previous game to replay the identical deal");
 			Button play = AddButton("Play", DialogResult.OK, 2);
-			Button close = AddButton("Close", DialogResult.Cancel, 1);
+			AddButton("Close", DialogResult.Cancel, 1);
 			play.Enabled = false;
-			AcceptButton = play;
-			CancelButton = close;
 			m_list.SelectedIndexChanged += delegate { play.Enabled = Convert.ToString(m_rows[m_list.SelectedIndex]["score"]) != ""; };
 			m_list.DoubleClick += delegate { play.PerformClick(); };
 			play.Click += delegate { rankSelected = m_list.SelectedIndex + 1; };
@@ -42,10 +40,10 @@ namespace _52Pickup
 		/// <summary>
 		/// The board after a new score was saved at p_rank.
 		/// </summary>
-		public ScoreList(Hashtable[] p_rows, int p_rank, string p_pileName)
+		public ScoreList(Hashtable[] p_rows, int p_rank, string p_pileName) : base(p_pileName, "high-score-background.png")
 		{
-			Setup(p_rows, p_pileName, "Your new high score is rank " + p_rank);
-			AcceptButton = CancelButton = AddButton("OK", DialogResult.OK, 1);
+			Setup(p_rows, "Your new high score is rank " + p_rank);
+			AddButton("OK", DialogResult.OK, 1);
 			m_list.SelectedIndex = p_rank - 1;
 		}
 
@@ -53,14 +51,14 @@ namespace _52Pickup
 		/// Asks the name for a new high score at p_rank. p_ht holds "score" and "user", the name
 		/// offered. The board shows the score in place of the rows it pushes down.
 		/// </summary>
-		public ScoreList(Hashtable[] p_rows, int p_rank, Hashtable p_ht, string p_pileName)
+		public ScoreList(Hashtable[] p_rows, int p_rank, Hashtable p_ht, string p_pileName) : base(p_pileName, "high-score-background.png")
 		{
 			Hashtable row = new Hashtable();
 			row["score"] = p_ht["score"];
 			row["datestring"] = DateTime.Now.ToString("MMM dd, yyyy");
 			ArrayList rows = new ArrayList(p_rows);
 			rows.Insert(p_rank - 1, row);
-			Setup((Hashtable[])rows.GetRange(0, p_rows.Length).ToArray(typeof(Hashtable)), p_pileName,
+			Setup((Hashtable[])rows.GetRange(0, p_rows.Length).ToArray(typeof(Hashtable)),
 				"High score " + p_ht["score"] + ", rank " + p_rank + ". Your name:");
 			TextBox box = new TextBox();
 			box.SetBounds(m_label.Right + 8, 9, 160, 20);
@@ -68,14 +66,14 @@ namespace _52Pickup
 			box.Text = (string)p_ht["user"];
 			Controls.Add(box);
 			ActiveControl = box;
-			AcceptButton = CancelButton = AddButton("OK", DialogResult.OK, 1);
+			AddButton("OK", DialogResult.OK, 1);
 			m_list.SelectedIndex = p_rank - 1;
 		}
 
 		/// <summary>
 		/// Lists p_rows with the columns of the local board: nickname, score and date.
 		/// </summary>
-		private void Setup(Hashtable[] p_rows, string p_pileName, string p_message)
+		private void Setup(Hashtable[] p_rows, string p_message)
 		{
 			Brush[] brushes = new Brush[]{
 				new SolidBrush(Color.White),
@@ -89,15 +87,7 @@ namespace _52Pickup
 				TextRenderer.MeasureText("999 99, 9999   ", font).Width };
 
 			m_rows = p_rows;
-			Text = p_pileName;
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
-			BackColor = Color.FromArgb(79, 77, 210);
-			BackgroundImage = new ResourceLoader().LoadBitmap("high-score-background.png");
-
-			m_label = new Label { Text = p_message, Location = new Point(12, 12), AutoSize = true, ForeColor = Color.White, BackColor = Color.Transparent };
-			Controls.Add(m_label);
+			m_label = AddLabel(p_message, 12, 12);
 
 			m_list.DrawMode = DrawMode.OwnerDrawFixed;
 			m_list.BorderStyle = BorderStyle.None;
@@ -108,17 +98,6 @@ namespace _52Pickup
 			ScoreboardUI scoreboardUI = new ScoreboardUI(p_rows, ref m_list, font, brushes, new string[] { "nickname", "score", "datestring" }, widths);
 			m_list.DrawItem += new DrawItemEventHandler(scoreboardUI.Event);
 			ClientSize = new Size(m_list.Right + 12, m_list.Bottom + 48);
-		}
-
-		/// <summary>
-		/// Buttons sit at the bottom right; p_slot 1 is the rightmost.
-		/// </summary>
-		private Button AddButton(string p_text, DialogResult p_result, int p_slot)
-		{
-			Button button = new Button { Text = p_text, DialogResult = p_result, Size = new Size(80, 26) };
-			button.Location = new Point(ClientSize.Width - 92 * p_slot, ClientSize.Height - 38);
-			Controls.Add(button);
-			return button;
 		}
 
 		public Hashtable GetSelectedRowHT()

@@ -31,9 +31,7 @@ namespace _52Pickup.Tests
 		[Fact]
 		public void ChoosingALayoutShowsItsNameAndTopScoreAndDoubleClickStartsIt()
 		{
-			ScoreBoard board = new ScoreBoard(Game.DataFile("scores.xml"));
-			board.board = "Tracks.txt";
-			board.SaveNewScore(new string[] { "Ann", "", "120", "happy red fox", DateTime.Now.Ticks.ToString() }, 1);
+			Game.SaveTopScore("Tracks.txt", "120", "happy red fox");
 			using (Game g = new Game())
 			{
 				g.Click(coors.drBtnFPLayoutTracks);

@@ -56,6 +56,16 @@ namespace _52Pickup.Tests
 			File.WriteAllText(DataFile("settings.xml"), "<settings><layout>Random.txt</layout><playnet>False</playnet></settings>");
 		}
 
+		/// <summary>
+		/// Ann's score as the board's first rank in the local scores file.
+		/// </summary>
+		public static void SaveTopScore(string p_board, string p_score, string p_phrase)
+		{
+			ScoreBoard board = new ScoreBoard(DataFile("scores.xml"));
+			board.board = p_board;
+			board.SaveNewScore(new string[] { "Ann", "", p_score, p_phrase, DateTime.Now.Ticks.ToString() }, 1);
+		}
+
 		public void Dispose()
 		{
 			// A net call still running would write the data files of the next test.

@@ -155,9 +155,9 @@ namespace _52Pickup.Tests
 				g.AnswerDialog<InternetSetup>(d => d.Controls.OfType<TextBox>().First().Text = "Bob2", "OK");
 				g.AnswerMessage(DialogResult.Yes);
 				g.Click(coors.drBtnFPCreatePlayer);
-				RunUntilResult(g, "Sign-up failed: 'Bob' already taken");
-				RunUntilResult(g, "New sign up: failure");
-				RunUntilResult(g, "New sign up: success");
+				RunUntilResults(g, 4);
+				Assert.Equal(new object[] { "New sign up: success", "Sign-up failed: 'Bob' already taken", "New sign up: failure", "New sign up: success" },
+					GameStatus.internetResultsQueue.ToArray());
 				Assert.Equal("Would you like to try a different nickname?", g.Messages[g.Messages.Count - 2]);
 				Assert.Equal("Bob2", GameStatus.internetNickname);
 			}

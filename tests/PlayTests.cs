@@ -143,9 +143,7 @@ namespace _52Pickup.Tests
 		[Fact]
 		public void ScoresDrawerReplaysTheDealOfAChosenRow()
 		{
-			ScoreBoard board = new ScoreBoard(Game.DataFile("scores.xml"));
-			board.board = "Random.txt";
-			board.SaveNewScore(new string[] { "Ann", "", "90", "tiny blue whale", DateTime.Now.Ticks.ToString() }, 1);
+			Game.SaveTopScore("Random.txt", "90", "tiny blue whale");
 			using (Game g = new Game())
 			{
 				g.Click(coors.drBtnFPLayoutRandom);
