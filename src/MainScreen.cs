@@ -1568,21 +1568,25 @@ namespace _52Pickup
 
 			if (GameStatus.showingAboutScreen)
 			{
+				// The Win32Exception from a system with no program for the page is ignored.
 				if (coors.aboutLinkMine.Contains(p_pt))
 				{
-					System.Diagnostics.Process.Start("http://games.example/");
+					try { System.Diagnostics.Process.Start("http://games.example/"); }
+					catch (System.ComponentModel.Win32Exception) { }
 					return;
 				}
 				if (adManager.ID > 0)
 				{
 	                if (coors.aboutLinkScores.Contains(p_pt))
 	                {
-	                    System.Diagnostics.Process.Start((string)adManager.Info["url"]);
+	                    try { System.Diagnostics.Process.Start((string)adManager.Info["url"]); }
+	                    catch (System.ComponentModel.Win32Exception) { }
 	                    return;
 	                }
 	                if (coors.aboutLinkSponsor.Contains(p_pt))
 	                {
-	                    System.Diagnostics.Process.Start("http://games.example/52Pickup/highs/");
+	                    try { System.Diagnostics.Process.Start("http://games.example/52Pickup/highs/"); }
+	                    catch (System.ComponentModel.Win32Exception) { }
 	                    return;
 	                }
 				}
@@ -1643,7 +1647,10 @@ namespace _52Pickup
 
 					// Check onlinehelplink
 					if (coors.helpOnlineLink.Contains(p_pt))
-						System.Diagnostics.Process.Start("http://games.example/52Pickup/help");
+					{
+						try { System.Diagnostics.Process.Start("http://games.example/52Pickup/help"); }
+						catch (System.ComponentModel.Win32Exception) { }
+					}
 						
 
 					choice = MainMenuChoiceDetection(TranslateScreenPointToAdjustedPosition(p_pt));

@@ -118,6 +118,21 @@ namespace _52Pickup.Tests
 		}
 
 		[Fact]
+		public void WebLinksLeaveTheGameWhereItWasWhenNoProgramOpensThePage()
+		{
+			using (Game g = new Game())
+			{
+				GameStates state = GameStatus.state;
+				g.Click(coors.helpOnlineLink);
+				Assert.Equal(state, GameStatus.state);
+				g.Click(coors.drBtnFPHelpAbout);
+				g.Click(coors.aboutLinkMine);
+				g.Frames(1);
+				Assert.True(GameStatus.showingAboutScreen);
+			}
+		}
+
+		[Fact]
 		public void EscapeAsksToQuitAndClosingSavesSettingsForTheNextStart()
 		{
 			using (Game g = new Game())

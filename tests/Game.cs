@@ -35,7 +35,7 @@ namespace _52Pickup.Tests
 				File.Delete(DataFile("settings.xml"));
 			GameStatus.debug1 = p_debug1;
 			GameStatus.internetNickname = GameStatus.lastHighScorePlayer = "";
-			GameStatus.loggedIn = false;
+			GameStatus.loggedIn = GameStatus.showingAboutScreen = false;
 			InternetSettings.LocalUserFile = "users.xml";
 			InternetSettings.HighScoreAccessInterval = 0;
 			typeof(GameStatus).Assembly.GetType("_52Pickup.CardDropAnimationData").GetMethod("Clear").Invoke(null, null);
