@@ -1522,20 +1522,28 @@ namespace _52Pickup
 				UIOpenPlayDrawer();
 		}
 
+		/// <summary>
+		/// Hands the page to the system's program for web pages.
+		/// </summary>
+		private void ShowWebPage(string p_url)
+		{
+			// The Win32Exception from a system with no program for the page is ignored.
+			try
+			{
+				System.Diagnostics.Process.Start(p_url);
+			}
+			catch (System.ComponentModel.Win32Exception)
+			{ }
+		}
+
 		private void UIShowInternetScoreboard()
 		{
 			if (GameStatus.internetNickname == null || GameStatus.internetNickname == "")
 				MessageBox.Show("You should create a player to compete on the Internet boards\nYour browser will now load the scoreboards.", "Internet Play", MessageBoxButtons.OK);
 
-			// The Win32Exception from a system with no program for the page is ignored.
-			try
-			{
-				System.Diagnostics.Process.Start("http://games.example/52Pickup/highs/" + 
-					GetPileName(GameStatus.strLayoutChoice) + ".html" +
-					(GameStatus.scoreID > 0 ? "?score_id=" + GameStatus.scoreID : ""));
-			}
-			catch (System.ComponentModel.Win32Exception)
-			{ }
+			ShowWebPage("http://games.example/52Pickup/highs/" + 
+				GetPileName(GameStatus.strLayoutChoice) + ".html" +
+				(GameStatus.scoreID > 0 ? "?score_id=" + GameStatus.scoreID : ""));
 
 			if (GameStatus.state == GameStates.GAME_OVER)
 			{
@@ -1568,25 +1576,21 @@ namespace _52Pickup
 
 			if (GameStatus.showingAboutScreen)
 			{
-				// The Win32Exception from a system with no program for the page is ignored.
 				if (coors.aboutLinkMine.Contains(p_pt))
 				{
-					try { System.Diagnostics.Process.Start("http://games.example/"); }
-					catch (System.ComponentModel.Win32Exception) { }
+					ShowWebPage("http://games.example/");
 					return;
 				}
 				if (adManager.ID > 0)
 				{
 	                if (coors.aboutLinkScores.Contains(p_pt))
 	                {
-	                    try { System.Diagnostics.Process.Start((string)adManager.Info["url"]); }
-	                    catch (System.ComponentModel.Win32Exception) { }
+	                    ShowWebPage((string)adManager.Info["url"]);
 	                    return;
 	                }
 	                if (coors.aboutLinkSponsor.Contains(p_pt))
 	                {
-	                    try { System.Diagnostics.Process.Start("http://games.example/52Pickup/highs/"); }
-	                    catch (System.ComponentModel.Win32Exception) { }
+	                    ShowWebPage("http://games.example/52Pickup/highs/");
 	                    return;
 	                }
 				}
@@ -1647,10 +1651,7 @@ namespace _52Pickup
 
 					// Check onlinehelplink
 					if (coors.helpOnlineLink.Contains(p_pt))
-					{
-						try { System.Diagnostics.Process.Start("http://games.example/52Pickup/help"); }
-						catch (System.ComponentModel.Win32Exception) { }
-					}
+						ShowWebPage("http://games.example/52Pickup/help");
 						
 
 					choice = MainMenuChoiceDetection(TranslateScreenPointToAdjustedPosition(p_pt));
