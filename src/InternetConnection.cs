@@ -30,12 +30,13 @@ namespace _52Pickup
             string strRet = "";
 
             strAddress = BuildFileGetString(p_strFile, p_htParameters);
+            WebResponse response = null;
             try
             {
                 WebRequest request = WebRequest.Create(strAddress);
                 // The timeout is in milliseconds, so 10 seconds, and covers GetResponse.
                 request.Timeout = 10000;
-                WebResponse response = request.GetResponse();
+                response = request.GetResponse();
                 Stream dataStream = response.GetResponseStream();
                 Encoding ty = Encoding.GetEncoding("utf-8");
                 StreamReader reader = new StreamReader(dataStream, ty);
@@ -61,6 +62,12 @@ namespace _52Pickup
             catch (Exception e)
             {
                 strRet = "failure\t0\t" + e.ToString();
+            }
+            finally
+            {
+                // Closing the response also closes its stream, when reading it failed.
+                if (response != null)
+                    response.Close();
             }
             return strRet;
         }

@@ -2044,7 +2044,7 @@ namespace _52Pickup
 					nElDate.InnerText = fields[5];
 					xElRank.AppendChild(nElDate);
 
-					xDoc.SelectSingleNode("scores/board[@name='"+board+"']").AppendChild(xElRank);
+					xElBoard.AppendChild(xElRank);
 					rank++;
 				}
 				

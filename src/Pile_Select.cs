@@ -261,6 +261,9 @@ namespace _52Pickup
             {
                 components.Dispose();
             }
+            // The watcher is not in components, so it is released here.
+            if (disposing)
+                fileSystemWatcher1.Dispose();
             base.Dispose(disposing);
         }
 
@@ -610,6 +613,8 @@ namespace _52Pickup
                     pbmpG.DrawImage(bitmap, x + 5, y);
                 }
             }
+            pbmpG.Dispose();
+            bitmap.Dispose();
 
             return pbmp;
         }
@@ -618,8 +623,8 @@ namespace _52Pickup
         {
             // This draws straight onto the window, so nothing is retained. Paint calls this again
             // to restore it.
-            Graphics g = Graphics.FromHwnd(this.Handle);
-            DrawScoreTab(g);
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+                DrawScoreTab(g);
         }
 
         void DrawScoreTab(Graphics p_g)
@@ -652,7 +657,10 @@ namespace _52Pickup
             sf.Alignment = StringAlignment.Center;
             p_g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             // The 596-pixel text box starts at x=162.
-            p_g.DrawString("Select a previous game to replay the identical deal", new Font("arial", 12f, FontStyle.Bold, GraphicsUnit.Pixel), new SolidBrush(System.Drawing.Color.White), new Rectangle(162, 67, 596, 15), sf);
+            using (Font font = new Font("arial", 12f, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (SolidBrush brush = new SolidBrush(System.Drawing.Color.White))
+                p_g.DrawString("Select a previous game to replay the identical deal", font, brush, new Rectangle(162, 67, 596, 15), sf);
+            sf.Dispose();
         }
 
         // User clicked on clear scores, than ok. 
@@ -681,6 +689,10 @@ namespace _52Pickup
 
             // The file is re-read whenever the venue toggles, so the Internet view isn't stale.
             m_sbInternet.LoadBoard();
+
+            // The score UI is built anew with the column set of the venue.
+            scoreListBox.DrawItem -= new DrawItemEventHandler(scoreboardUI.Event);
+            CreateScoreboardUI();
 
             /* set button visibility based on venue */
             SetControlBehaviour();

@@ -167,6 +167,7 @@ namespace _52Pickup
 				
 				if( 0 == bydata.Length )
 				{
+					m_fsXML.Close();
 					MakeEmptyXMLScoreFile( m_strFileName );
 					return null;
 				}
@@ -178,11 +179,13 @@ namespace _52Pickup
 					// fetched while the document loads.
 					m_xmlDoc.XmlResolver = null;
 				}
-				m_xmlDoc.LoadXml( utf8.GetString( bydata ) );
+				// A file saved with a byte order mark keeps it as the first character, which
+				// LoadXml does not take.
+				m_xmlDoc.LoadXml( utf8.GetString( bydata ).TrimStart( '\uFEFF' ) );
 				// Only board elements directly under the root are searched. The order of rank
 				// elements in the file does not matter, because the position attribute decides the
 				// row.
-				XmlNodeList theNodes = m_xmlDoc.DocumentElement.SelectNodes("child::board[attribute::name='" + m_strCurrentBoard + "']/child::rank");
+				XmlNodeList theNodes = m_xmlDoc.DocumentElement.SelectNodes("child::board[attribute::name=" + XPathString( m_strCurrentBoard ) + "]/child::rank");
 				IEnumerator enumNodes = theNodes.GetEnumerator();
 				Int32 iPosition;
 				Int32 iCount = 0;
@@ -230,6 +233,10 @@ namespace _52Pickup
 			{
 				// Any failure, such as malformed XML, a missing child element or a non-numeric
 				// position, shows this warning and returns null instead of propagating.
+				if( null != m_fsXML )
+				{
+					m_fsXML.Close();
+				}
 				MessageBox.Show("Warning (but you can keep playing, it more concerns the developers than the players): " + exc.Message);
 				return null;
 			} // catch that exception and keep going.
@@ -334,8 +341,11 @@ namespace _52Pickup
 				return false;
 			}
 			// This reload keeps the document in m_xmlDoc, because the steps below edit it in
-			// place.
-			LoadBoard( KEEPALIVE );
+			// place. A file that can't be read is not saved over.
+			if( null == LoadBoard( KEEPALIVE ) )
+			{
+				return false;
+			}
 			XmlNode rootNode = m_xmlDoc.DocumentElement;
 			XmlNode newNode;
 			
@@ -350,7 +360,7 @@ namespace _52Pickup
 					// The loop walks from the bottom rank up, so each entry moves into a position
 					// already vacated. Inserting at rank 3 with 5 entries moves 5 to 6, then 4 to
 					// 5, then 3 to 4. An entry at MaxRank moves to MaxRank+1.
-					newNode = rootNode.SelectSingleNode("child::board[@name='" + m_strCurrentBoard + "']/rank[@position='" + iStep +"']");
+					newNode = rootNode.SelectSingleNode("child::board[@name=" + XPathString( m_strCurrentBoard ) + "]/rank[@position='" + iStep +"']");
 					// It's OK if we fail to find a node - that one is empty
 					if( null == newNode )
 					{
@@ -365,11 +375,11 @@ namespace _52Pickup
 			} // end for each node
 
 			// Now, remove the node that dropped off the board (now rank MaxRank+1)
-			if( rootNode.SelectSingleNode( "child::board[@name='" + m_strCurrentBoard + "']/rank[@position='" + (this.MaxRank+1) + "']" ) != null )
+			if( rootNode.SelectSingleNode( "child::board[@name=" + XPathString( m_strCurrentBoard ) + "]/rank[@position='" + (this.MaxRank+1) + "']" ) != null )
 			{
 				// The entry pushed to MaxRank+1 is removed, so a board never keeps more than
 				// MaxRank ranks.
-				rootNode.SelectSingleNode( "child::board[@name='" + m_strCurrentBoard + "']" ).RemoveChild( rootNode.SelectSingleNode( "child::board[@name='" + m_strCurrentBoard + "']/rank[@position='" + (this.MaxRank+1) + "']" ) );
+				rootNode.SelectSingleNode( "child::board[@name=" + XPathString( m_strCurrentBoard ) + "]" ).RemoveChild( rootNode.SelectSingleNode( "child::board[@name=" + XPathString( m_strCurrentBoard ) + "]/rank[@position='" + (this.MaxRank+1) + "']" ) );
 			} // end if a node fell off the end of the board
 			
 			// Create the new rank node
@@ -414,14 +424,16 @@ namespace _52Pickup
 			rankRoot.InsertAfter( datetime, null );
 
 			// Add it to the board.
-			rootNode.SelectSingleNode("child::board[@name='" + m_strCurrentBoard + "']").InsertAfter( rankRoot, null );
+			rootNode.SelectSingleNode("child::board[@name=" + XPathString( m_strCurrentBoard ) + "]").InsertAfter( rankRoot, null );
 
 			/* The one thing necessary in this application is to save back to the file */
 			m_xmlDoc.Save( m_strFileName );
 			// The rows are not reloaded here, so boardRows shows the board as it was before the
 			// save until the next LoadBoard.
 			Close();
-			m_iNumScores++;
+			// The entries shifted down stop at MaxRank, and a rank past the last one becomes the
+			// highest position.
+			m_iNumScores = Math.Min( Math.Max( m_iNumScores+1, p_iRank ), this.MaxRank );
 			return true;
 		} // end method
 
@@ -434,7 +446,7 @@ namespace _52Pickup
 		{
 			// m_xmlDoc must already hold a document loaded with KEEPALIVE.
 			XmlNode rootNode = m_xmlDoc.DocumentElement;
-			if (rootNode.SelectSingleNode("child::board[@name='" + p_strBoard +"']") != null)
+			if (rootNode.SelectSingleNode("child::board[@name=" + XPathString( p_strBoard ) + "]") != null)
 			{
 				// OK, we already have it; don't need to do anything.
 				return;
@@ -452,12 +464,23 @@ namespace _52Pickup
 		} // end method ConfirmOrCreateBoardNode
 
 		/// <summary>
+		/// The board name as an XPath string literal, in the quotes that it does not hold.
+		/// </summary>
+		private static String XPathString( String p_strBoard )
+		{
+			return p_strBoard.Contains( "'" ) ? "\"" + p_strBoard + "\"" : "'" + p_strBoard + "'";
+		} // end method XPathString
+
+		/// <summary>
 		/// Do what it says: simply remove all high scores from this board.
 		/// </summary>
 		public virtual Boolean ResetBoardScores( String p_strBoard )
 		{
 			// The document must stay in memory, because the loop edits it before saving.
-			LoadBoard( KEEPALIVE );
+			if( null == LoadBoard( KEEPALIVE ) )
+			{
+				return false;
+			}
 			XmlNode rootNode = m_xmlDoc.DocumentElement, newNode;
 			
 			// Empty the values of each rank
@@ -469,7 +492,7 @@ namespace _52Pickup
 					// reload numScores still counts them and CheckScore sees empty score text.
 					// This query uses the descendant axis from the document, unlike the child axis
 					// used elsewhere.
-					rootNode = m_xmlDoc.SelectSingleNode("descendant::board[@name='" + p_strBoard + "']/rank[@position='" + iStep +"']");
+					rootNode = m_xmlDoc.SelectSingleNode("descendant::board[@name=" + XPathString( p_strBoard ) + "]/rank[@position='" + iStep +"']");
 					newNode = m_xmlDoc.CreateNode("element","nickname","");
 					newNode.InnerText = "";
 						// Replace whatever it was with an empty value

@@ -183,6 +183,7 @@ namespace _52Pickup {
 					  args.Bounds.Height - 4),
 					  sf
 					  );
+				sf.Dispose();
 
 				#endregion
 

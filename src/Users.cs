@@ -171,6 +171,7 @@ namespace _52Pickup
 			}
 			xdoc.AppendChild( xrootnode );
 			xdoc.Save( p_fname );
+			retval = true;
 
 			return retval;
 		}

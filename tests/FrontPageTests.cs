@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -32,6 +33,8 @@ namespace _52Pickup.Tests
 		public void ChoosingALayoutShowsItsNameAndTopScoreAndDoubleClickStartsIt()
 		{
 			Game.SaveTopScore("Tracks.txt", "120", "happy red fox");
+			// As .NET saves it, with a byte order mark.
+			File.WriteAllText(Game.DataFile("scores.xml"), File.ReadAllText(Game.DataFile("scores.xml")), new UTF8Encoding(true));
 			using (Game g = new Game())
 			{
 				g.Click(coors.drBtnFPLayoutTracks);

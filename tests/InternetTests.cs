@@ -98,7 +98,7 @@ namespace _52Pickup.Tests
 			users.LoadUsers(Game.DataFile("users.xml"));
 			users.AddUser(new Hashtable { { "nickname", p_nick }, { "password", p_password }, { "age", "" }, { "gender", "" },
 				{ "location", p_location }, { "email", "" }, { "get", "" }, { "f", "1" } });
-			users.WriteUsers(Game.DataFile("users.xml"));
+			Assert.True(users.WriteUsers(Game.DataFile("users.xml")));
 		}
 
 		static void LogIn(Game p_g)

@@ -2,12 +2,18 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace _52Pickup.Tests
 {
 	public class RuleTests
 	{
+		public RuleTests()
+		{
+			Game.ClearData();
+		}
+
 		[Fact]
 		public void MoveRuleTakesTheSameRankOneLowerOrAKingOnAnAce()
 		{
@@ -123,6 +129,14 @@ namespace _52Pickup.Tests
 			save("D", "85", 2);
 			b.LoadBoard();
 			Assert.Equal(new object[] { "A", "D", "C", null }, b.boardRows.Take(4).Select(r => r["nickname"]));
+
+			File.WriteAllText(file, "<scores>");
+			using (Game g = new Game())
+			{
+				g.AnswerMessage(DialogResult.OK);
+				Assert.False(save("E", "50", 1));
+				Assert.StartsWith("Warning", (string)g.Messages[0]);
+			}
 		}
 
 		[Fact]
