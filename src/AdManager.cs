@@ -49,7 +49,7 @@ namespace _52Pickup
 			if(null != adInfo)
 			{
 				parsedAdInfo = ParseAdInfo(adInfo);
-				adID = (int) parsedAdInfo["id"];
+				adID = (null != parsedAdInfo) ? (int) parsedAdInfo["id"] : 0;
 			}
 			else
 			{

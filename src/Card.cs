@@ -26,10 +26,10 @@ namespace _52Pickup {
         }
 
         public Card(int p_iIndex) {
-            // Suit and number come from index+1 divided by 13: index 18 gives suit 1, number 6,
-            // and index 12 gives suit 1, number 0.
-            m_iSuit = (p_iIndex + 1) / 13;
-            m_iNumber = (p_iIndex + 1) % 13;
+            // The inverse of the index above: index 18 gives suit 2, number 5, and index 13
+            // gives suit 1, number 13.
+            m_iSuit = (p_iIndex - 1) / 13 + 1;
+            m_iNumber = (p_iIndex - 1) % 13 + 1;
             m_iIndex = p_iIndex;
 
         }

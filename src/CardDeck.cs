@@ -69,8 +69,8 @@ namespace _52Pickup
             // "shake" the deck 
             for (int x = count - 1; x >= 0; x--)
             {
-                // Next(x) returns 0..x-1, or 0 when x is 0.
-                int a = p_random.Next(x);
+                // Next(x + 1) returns 0..x, so card x may also stay where it is.
+                int a = p_random.Next(x + 1);
                 temp = CardArray[x];
 
                 // switch card x and card a

@@ -54,7 +54,11 @@ namespace _52Pickup
                 if (prevSurfaceSize != GameStatus.surfaceSize || GameStatus.requestBackgroundRedraw) {
                     prevSurfaceSize = GameStatus.surfaceSize;
                     GameStatus.requestBackgroundRedraw = false;
+                    // The old bitmap is released once the new one exists, so a failed rebuild
+                    // still leaves one to draw.
+                    Bitmap oldBackground = stableBackground;
                     stableBackground = new Bitmap(GameStatus.surfaceSize.Width, GameStatus.surfaceSize.Height);
+                    if (oldBackground != null) oldBackground.Dispose();
                     Graphics g = Graphics.FromImage(stableBackground);
                     base.DrawBackground(g, new Point(0, 0));
                     // Up to 1024 px wide, the sky and hill bitmaps are drawn at their natural
@@ -76,6 +80,7 @@ namespace _52Pickup
                         g.DrawImage(gameImages.rainbowBMP, 0, GameStatus.surfaceSize.Height - gameImages.bottomHillBMP.Height - gameImages.rainbowBMP.Height + 60, new Rectangle(512, 0, 512, 508), GraphicsUnit.Pixel);
                         g.DrawImage(gameImages.bottomHillBMP, new Rectangle(0, GameStatus.surfaceSize.Height - gameImages.bottomHillBMP.Height, GameStatus.surfaceSize.Width, gameImages.bottomHillBMP.Height));
                     }
+                    g.Dispose();
                     prevUser = "j4k3jlvow02l-fsflf";
                 }
             }

@@ -801,8 +801,10 @@ namespace _52Pickup
 					while ( PeekMessage(ref msg, 0, 0, 0, (int)PeekMessageOption.PM_NOREMOVE)!= 0)
 					{
 						int status = GetMessage(ref msg, 0, 0, 0);
+						// WM_QUIT ends Run here too, since the outer loop would wait for a
+						// message that never comes.
 						if (status == 0)
-							break;
+							return;
 						TranslateMessage(ref msg);
 						DispatchMessage(ref msg);
 						if (msg.wParam == MSG.SC_RESTORE)
@@ -1094,7 +1096,7 @@ namespace _52Pickup
 			if (e.KeyData == Keys.Return || e.KeyData == Keys.Space)
 				WindowState = FormWindowState.Minimized;
 						
-			if ((e.Modifiers & (Keys.Alt | Keys.Control)) >= 0
+			if ((e.Modifiers & (Keys.Alt | Keys.Control)) == Keys.Control
 				&& e.KeyCode == Keys.V
 				&& Clipboard.ContainsText(TextDataFormat.Text))
 			{
@@ -1947,12 +1949,16 @@ namespace _52Pickup
 					}
 				}
 			}
-			// The score file is replaced with only the boards that returned new data.
-			TextTableToXMLFile(tmp);
-			netScoreBoard.LoadBoard();
-			GameStatus.highScore = netScoreBoard.GetHighScore();
-			GameStatus.highScoreNetPlayer = netScoreBoard.GetHighScorePlayer();
-			draw52Pickup.MakeHighScoreBitmap();
+			// The score file is replaced with only the boards that returned new data. The UI
+			// thread does this and the reload, so that no frame draws the board meanwhile.
+			Invoke(new MethodInvoker(delegate
+			{
+				TextTableToXMLFile(tmp);
+				netScoreBoard.LoadBoard();
+				GameStatus.highScore = netScoreBoard.GetHighScore();
+				GameStatus.highScoreNetPlayer = netScoreBoard.GetHighScorePlayer();
+				draw52Pickup.MakeHighScoreBitmap();
+			}));
 			if (toReturn == null)
 			{
 				toReturn = new string[3];
@@ -3001,11 +3007,20 @@ namespace _52Pickup
 
 		private void backgroundInternetComplete(object sender, RunWorkerCompletedEventArgs e)
 		{
+			// A call that threw on the worker has no result, and reading e.Result would throw
+			// its error again here.
+			if (e.Error != null)
+			{
+				Console.WriteLine("52-Pickup NET ERROR:" + e.Error.Message);
+				GameStatus.internetProgress = 0;
+				requestControlUpdate = true;
+				return;
+			}
 			string[] retVal = (string[]) ((Hashtable)e.Result)["result"];
 			if (retVal == null || string.Compare(retVal[0], "success") != 0)
 			{
 				Console.Write("52-Pickup NET ERROR");
-				foreach (string str in retVal)
+				foreach (string str in retVal ?? new string[0])
 				{
 					Console.Write(":"+ str);
 				}

@@ -84,8 +84,8 @@ namespace _52Pickup
 		private PlaceDesc[]		m_Places = new PlaceDesc[ MAX_PLACES ];
 		private int				m_iCardsLaid;
 		/// <summary>
-		/// Entry k holds the place index of the k-th card laid, counting from 0. The value -1 means
-		/// no card.
+		/// Entry k holds the place index of the k-th card still laid, in laying order, counting
+		/// from 0. The value -1 means no card.
 		/// </summary>
 		private int[]			m_iPile = new int[ MAX_PLACES ];
 		private int				m_iXOffset = 0;
@@ -257,8 +257,16 @@ namespace _52Pickup
 		/// <returns>The card that was at the place</returns>
 		public Card RemoveCardFromPlace( int p_iPlace )
 		{
-			// The place's entry in m_iPile stays. GetExposedPositionAtLocation passes over it
-			// through the EMPTY state check.
+			// The place's entry leaves m_iPile, and the cards laid after it move down one slot and
+			// one zposit, so the next card laid takes a free slot and the highest zposit.
+			int k = Array.IndexOf( m_iPile, p_iPlace, 0, m_iCardsLaid );
+			for( ; k >= 0 && k < m_iCardsLaid-1; k++ )
+			{
+				m_iPile[k] = m_iPile[k+1];
+				m_Places[m_iPile[k]].zposit = k+1;
+			}
+			if( k >= 0 )
+				m_iPile[k] = -1;
 			m_iCardsLaid--;
 			return m_Places[p_iPlace].RemoveCard();
 		} // end method
@@ -441,19 +449,14 @@ namespace _52Pickup
 		/// </summary>
 		public Card GetLogicalTopCard()
 		{
-			// This takes the card at the highest place index below MaxPositionsUsed, which is not
-			// necessarily the last card laid. Covered cards still count, because only card is
-			// checked.
+			// The last slot in use in m_iPile holds the place of the last card laid. Covered
+			// cards still count, because only card is checked.
 			Card c = null;
 
-			for( int i=MaxPositionsUsed-1; i>=0; i-- )
+			if( m_iCardsLaid > 0 )
 			{
-				if(null != this.m_Places[i].card)
-				{
-					c = (Card)this.m_Places[i].card;
-					break;
-				}
-			} // end for each card from the end
+				c = (Card)this.m_Places[this.m_iPile[m_iCardsLaid-1]].card;
+			}
 
 			return c;
 		} // end method GetLogicalTopCard()

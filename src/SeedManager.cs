@@ -68,7 +68,9 @@ namespace _52Pickup
             if (words.Length != 3)
                 return false;
 
-            if (seedwords.Contains(words[0]) && seedwords.Contains(words[1]) && seedwords.Contains(words[2]))
+            // Each word must be a whole entry of the list, past its three counts.
+            string[] seedwordlist = seedwords.Split(new char[] { '\t', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+            if (Array.IndexOf(seedwordlist, words[0], 3) >= 0 && Array.IndexOf(seedwordlist, words[1], 3) >= 0 && Array.IndexOf(seedwordlist, words[2], 3) >= 0)
                 return true;
 
             return false;

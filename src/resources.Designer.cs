@@ -75,7 +75,7 @@ namespace _52Pickup {
         /// </summary>
         internal static byte[] about_box_image_png {
             get {
-                object obj = ResourceManager.GetObject("drBtnAbout-box-image.png", resourceCulture);
+                object obj = ResourceManager.GetObject("about-box-image.png", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -865,7 +865,7 @@ namespace _52Pickup {
         /// </summary>
         internal static byte[] tutorial_background_png {
             get {
-                object obj = ResourceManager.GetObject("drBtnTutorial-background.png", resourceCulture);
+                object obj = ResourceManager.GetObject("tutorial-background.png", resourceCulture);
                 return ((byte[])(obj));
             }
         }

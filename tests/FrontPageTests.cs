@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -101,6 +102,7 @@ namespace _52Pickup.Tests
 				Assert.Equal("Tight.txt", GameStatus.strLayoutChoice);
 				g.Click(coors.drBtnFPHelpTutorial);
 				Assert.Equal(deal, Layout(g));
+				Assert.NotNull(typeof(MainScreen).Assembly.GetType("_52Pickup.resources").GetProperty("tutorial_background_png", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 			}
 		}
 
@@ -156,6 +158,29 @@ namespace _52Pickup.Tests
 				Assert.False(GameStatus.showingFirstTime);
 				Assert.Equal("Tight", GameStatus.pileName);
 				Assert.Equal(new Point(40, 30), g.Screen.Location);
+			}
+		}
+
+		[Fact]
+		public void ClosingTheMinimizedWindowEndsTheFrameLoop()
+		{
+			using (Game g = new Game())
+			{
+				bool stuck = false;
+				Timer close = new Timer { Interval = 500 }, rescue = new Timer { Interval = 5000 };
+				close.Tick += delegate { close.Stop(); g.Screen.Close(); };
+				rescue.Tick += delegate { rescue.Stop(); stuck = true; GameStatus.minimized = false; g.Call("PostQuitMessage", 0); };
+				// A window that an earlier test closed has left its quit message.
+				object msg = Activator.CreateInstance(typeof(MainScreen).GetNestedType("MSG", BindingFlags.NonPublic));
+				if ((int)g.Call("PeekMessage", msg, 0, 0, 0, 0) != 0)
+					g.Call("GetMessage", msg, 0, 0, 0);
+				GameStatus.minimized = true;
+				close.Start();
+				rescue.Start();
+				g.Screen.Run();
+				rescue.Stop();
+				Assert.False(stuck);
+				Assert.True(g.Screen.IsDisposed);
 			}
 		}
 

@@ -282,6 +282,12 @@ namespace _52Pickup.Tests
 				Assert.Equal(0, InternetSettings.HighScoreAccessInterval);
 				Reply("failure\t0\tdown");
 				Assert.Equal("failure", ((string[])g.Call("LoadInternetHighscores"))[0]);
+
+				Reply("success\t0");
+				g.Click(YES);
+				g.RunUntil(() => !g.Get<System.ComponentModel.BackgroundWorker>("backgroundWorker1").IsBusy);
+				g.Frames(2);
+				Assert.Equal(0, GameStatus.internetProgress);
 			}
 		}
 	}

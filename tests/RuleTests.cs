@@ -140,6 +140,39 @@ namespace _52Pickup.Tests
 		}
 
 		[Fact]
+		public void APileFindsItsCardsInLayingOrderAfterOneIsTaken()
+		{
+			ScreenPositions sp = new ScreenPositions(0);
+			sp.SetScreenPositions(new Point[] { new Point(120, 10), new Point(100, 0), new Point(300, 0) }, 3);
+			Card last = new Card(3, 9);
+			sp.LayCardAtPlace(2, new Card(1, 1));
+			sp.LayCardAtPlace(1, new Card(2, 5));
+			sp.RemoveCardFromPlace(2);
+			sp.LayCardAtPlace(0, last);
+			Assert.Equal(1, sp.GetExposedPositionAtLocation(105, 5));
+			Assert.True(sp.IsCardOverlapped(1));
+			Assert.False(sp.IsCardOverlapped(0));
+			Assert.Same(last, sp.GetLogicalTopCard());
+		}
+
+		[Fact]
+		public void ShuffleCanLeaveACardInPlaceAndAnIndexGivesItsCardBack()
+		{
+			foreach (Card c in new Card[] { new Card(2, 5), new Card(4, 13), new Card(1, 1) })
+				Assert.Equal(new[] { c.suit, c.number }, new[] { new Card(c.index).suit, new Card(c.index).number });
+			int stayed = 0;
+			for (int seed = 0; seed < 20; seed++)
+			{
+				CardDeck deck = new CardDeck();
+				deck.Shuffle(new Random(seed));
+				for (int i = 1; i <= 52; i++)
+					if (deck.Pop().index == i)
+						stayed++;
+			}
+			Assert.True(stayed > 0);
+		}
+
+		[Fact]
 		public void SeedManagerMakesShortValidPhrasesAndSeedsFromThem()
 		{
 			SeedManager s = new SeedManager();
