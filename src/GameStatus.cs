@@ -46,8 +46,8 @@ namespace _52Pickup {
 		public static bool showingGameOverMessage;
 		public static bool showingAboutScreen;
 
-		public static string playerScoreININame;
-		public static string internetScoreININame;
+		public static string playerScoreFileName;
+		public static string internetScoreFileName;
 		public static string[] challengedRow;
 
 		public static int venue;

@@ -38,16 +38,16 @@ namespace _52Pickup
                 request.Timeout = 10000;
                 response = request.GetResponse();
                 Stream dataStream = response.GetResponseStream();
-                Encoding ty = Encoding.GetEncoding("utf-8");
-                StreamReader reader = new StreamReader(dataStream, ty);
+                Encoding encoding = Encoding.GetEncoding("utf-8");
+                StreamReader reader = new StreamReader(dataStream, encoding);
                 char[] rstr = new char[256];
-                int thi = reader.Read(rstr, 0, 256);
+                int charsRead = reader.Read(rstr, 0, 256);
                 // Reads in 256-character chunks until Read returns 0 at the end of the stream.
-                while (thi > 0)
+                while (charsRead > 0)
                 {
-                    string newstr = new string(rstr, 0, thi);
+                    string newstr = new string(rstr, 0, charsRead);
                     strRet += newstr;
-                    thi = reader.Read(rstr, 0, 256);
+                    charsRead = reader.Read(rstr, 0, 256);
                 }
                 reader.Close();
                 response.Close();
@@ -95,8 +95,8 @@ namespace _52Pickup
                 }
 
                 strPams = strPams.TrimEnd(new char[] { '&' });
-                SimpleEncryption uncypher = new SimpleEncryption("ENCRYPTION_KEY_PLACEHOLDER");
-                string strEncPams = uncypher.Encrypt(strPams);
+                SimpleEncryption cypher = new SimpleEncryption("ENCRYPTION_KEY_PLACEHOLDER");
+                string strEncPams = cypher.Encrypt(strPams);
                 // These characters mean something in a URL query, so they are swapped out. The
                 // receiving side has to swap them back before decrypting.
                 strEncPams = strEncPams.Replace('+', '*');

@@ -32,7 +32,7 @@ namespace _52Pickup
 
 		private struct MSG 
 		{
-			public int hwmd;
+			public int hwnd;
 			public int message;
 			public int wParam;
 			public int lParam;
@@ -146,8 +146,8 @@ namespace _52Pickup
 			UpdateStyles();
 
 			// Set game status data
-			GameStatus.playerScoreININame = Application.CommonAppDataPath + @"\scores.xml";
-			GameStatus.internetScoreININame = Application.CommonAppDataPath + @"\scores-net.xml";
+			GameStatus.playerScoreFileName = Application.CommonAppDataPath + @"\scores.xml";
+			GameStatus.internetScoreFileName = Application.CommonAppDataPath + @"\scores-net.xml";
 
 			// Set before Users.HasUsers and every later read of the local user file.
 			InternetSettings.LocalUserFile = Application.CommonAppDataPath + @"\" + InternetSettings.LocalUserFile;
@@ -183,8 +183,8 @@ namespace _52Pickup
 			LoadAllImages();
 			LoadDrawers();
 
-			localScoreBoard = new ScoreBoard(GameStatus.playerScoreININame);
-			netScoreBoard = new ScoreBoard(GameStatus.internetScoreININame);
+			localScoreBoard = new ScoreBoard(GameStatus.playerScoreFileName);
+			netScoreBoard = new ScoreBoard(GameStatus.internetScoreFileName);
 
 			draw52Pickup = new Draw52Pickup(this, ref gameImages);
 
@@ -1382,7 +1382,7 @@ namespace _52Pickup
 		private string[] SubmitInternetSetup(ref Hashtable p_htParameters)
 		{
 			GameStatus.internetProgress = -3;
-			InternetConnection icon = new InternetConnection("http://games.example/cgi-bin/52Pickup");
+			InternetConnection connection = new InternetConnection("http://games.example/cgi-bin/52Pickup");
 			Hashtable htUser = GetInternetUserLocally((string)p_htParameters["nickname"]);
 			bool changeRecord = true;
 			if (htUser == null)
@@ -1403,7 +1403,7 @@ namespace _52Pickup
 			{
 				GameStatus.internetProgress = 1;
 
-				string res = icon.CallFile("signup.pl", p_htParameters);
+				string res = connection.CallFile("signup.pl", p_htParameters);
 				result = res.Split(new char[] {'\n', '\t'}, StringSplitOptions.RemoveEmptyEntries);
 
 				if (result[0] == "success")
@@ -1847,7 +1847,7 @@ namespace _52Pickup
 
 		private string[] SetNewNetScore()
 		{
-			InternetConnection icon = new InternetConnection("http://games.example/cgi-bin/52Pickup");
+			InternetConnection connection = new InternetConnection("http://games.example/cgi-bin/52Pickup");
 			Hashtable htParameters = new Hashtable();
 			htParameters.Add("nickname", GameStatus.internetNickname);
 			htParameters.Add("password", GameStatus.internetPassword);
@@ -1858,7 +1858,7 @@ namespace _52Pickup
 			htParameters.Add("location", GameStatus.playerLocation);
 			htParameters.Add("datetime", GameStatus.lastDateTime);
 			GameStatus.internetProgress = 1;
-			string tmp = icon.CallFile("sethighscore.pl", htParameters);
+			string tmp = connection.CallFile("sethighscore.pl", htParameters);
 			string[] brk = tmp.Split('\n', '\t');
 			// A reply with fewer than 3 fields leaves gameOverMessage as EndGame set it. A score
 			// id above 0 means a new high score, and the id is kept for the scoreboard page.
@@ -1895,7 +1895,7 @@ namespace _52Pickup
 		/// </summary>
 		private string[] LoadInternetHighscores()
 		{
-			InternetConnection icon = new InternetConnection("http://games.example/cgi-bin/52Pickup");
+			InternetConnection connection = new InternetConnection("http://games.example/cgi-bin/52Pickup");
 			Hashtable htParameters = new Hashtable();
 			htParameters.Add("nickname", GameStatus.internetNickname);
 			htParameters.Add("password", GameStatus.internetPassword);
@@ -1903,7 +1903,7 @@ namespace _52Pickup
 
 			string retVal = "no action";
 			string[] brk;
-			Hashtable tmp = new Hashtable(8);
+			Hashtable newBoardData = new Hashtable(8);
 			string[] toReturn=null;
 			// pileLists is a two-column array, so Length/2 is its row count.
 			for (int i = 0; i < GameStatus.pileLists.Length/2; i++)
@@ -1911,7 +1911,7 @@ namespace _52Pickup
 				htParameters["board"] = GameStatus.pileLists[i,0];
 				htParameters["lasttime"] = 0;
 				GameStatus.internetProgress = -1;
-				retVal = icon.CallFile("gethighscores.pl", htParameters);
+				retVal = connection.CallFile("gethighscores.pl", htParameters);
 				GameStatus.internetProgress = 1;
 
 				// The header is split into at most 5 parts across its first two lines: [0] status,
@@ -1943,7 +1943,7 @@ namespace _52Pickup
 						GameStatus.netFileTimeStamp[GameStatus.pileLists[i,0]] = brk[2];
 						retVal = retVal.Replace("\r", "");
 						// Board rows start after the second newline, past the two header lines.
-						tmp[GameStatus.pileLists[i,0]] = 
+						newBoardData[GameStatus.pileLists[i,0]] = 
 							retVal.Substring(retVal.IndexOf('\n', 
 								retVal.IndexOf('\n', 0)+1)+1);
 					}
@@ -1953,7 +1953,7 @@ namespace _52Pickup
 			// thread does this and the reload, so that no frame draws the board meanwhile.
 			Invoke(new MethodInvoker(delegate
 			{
-				TextTableToXMLFile(tmp);
+				TextTableToXMLFile(newBoardData);
 				netScoreBoard.LoadBoard();
 				GameStatus.highScore = netScoreBoard.GetHighScore();
 				GameStatus.highScoreNetPlayer = netScoreBoard.GetHighScorePlayer();
@@ -1971,7 +1971,7 @@ namespace _52Pickup
 
 		private string[] SendFeedback(string p_message)
 		{
-			InternetConnection icon = new InternetConnection("http://games.example/cgi-bin/52Pickup");
+			InternetConnection connection = new InternetConnection("http://games.example/cgi-bin/52Pickup");
 			GameStatus.internetProgress = -1;
 			Hashtable htParam;
 			string[] res;
@@ -1980,7 +1980,7 @@ namespace _52Pickup
 			htParam["message"] = p_message;
 			htParam["f"] = 1;
 			htParam["nickname"] = GameStatus.internetNickname;
-			string rawRes = icon.CallFile("feedbackInGame.pl", htParam);
+			string rawRes = connection.CallFile("feedbackInGame.pl", htParam);
 
 			GameStatus.internetProgress = 1;
 
@@ -2055,7 +2055,7 @@ namespace _52Pickup
 				}
 				
 			}
-			xDoc.Save(GameStatus.internetScoreININame);
+			xDoc.Save(GameStatus.internetScoreFileName);
 		}
 
 		#endregion
@@ -2659,16 +2659,16 @@ namespace _52Pickup
 					endPoint.X = rightTrickScreenPositions.GetPlace(rightTrickScreenPositions.NumCards).xposit;
 					endPoint.Y = rightTrickScreenPositions.GetPlace(rightTrickScreenPositions.NumCards).yposit;
 
-					Card dc = pileScreenPositions.RemoveCardFromPlace(p_iWhiPlace);
-					AnimateCard(dc.index,
+					Card cd = pileScreenPositions.RemoveCardFromPlace(p_iWhiPlace);
+					AnimateCard(cd.index,
 						startPoint, 
 						endPoint,
 						ref pileScreenPositions,
 						ref rightTrickScreenPositions,
 						rightTrickScreenPositions.NumCards,
-						dc.index);	
+						cd.index);	
 					rightTrickScreenPositions.LayCardAtPlace(rightTrickScreenPositions.NumCards,
-						dc);
+						cd);
 					rightTrickScreenPositions.HideCard(rightTrickScreenPositions.NumCards-1);
 				
 				}
@@ -3627,7 +3627,7 @@ namespace _52Pickup
 				"End Game?", 
 				MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
-				QuiteGame();
+				QuitGame();
 			}
 		}
 		private void UIChangeLayout()
@@ -3637,14 +3637,14 @@ namespace _52Pickup
 				"End Game?", 
 				MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
-				QuiteGame();
+				QuitGame();
 			}
 		}
 
 		/// <summary>
 		/// Leaves the game for the front page with a new play phrase.
 		/// </summary>
-		private void QuiteGame()
+		private void QuitGame()
 		{
 			GameStatus.state = GameStates.NOT_PLAYING;
 			ClearGame();

@@ -119,8 +119,8 @@ namespace _52Pickup
             fileSystemWatcher1.Path = System.Environment.CurrentDirectory;
 
             /*  create scoreboard objects */
-            m_sbPlayer = new ScoreBoard(GameStatus.playerScoreININame);
-            m_sbInternet = new ScoreBoard(GameStatus.internetScoreININame);
+            m_sbPlayer = new ScoreBoard(GameStatus.playerScoreFileName);
+            m_sbInternet = new ScoreBoard(GameStatus.internetScoreFileName);
 
             /* Load resources from the resource cache */
             ResourceLoader rcache = new ResourceLoader();
