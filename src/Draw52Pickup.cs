@@ -9,13 +9,13 @@ namespace _52Pickup
 {
     public class Draw52Pickup : DrawCardGame
     {
-        Font labelFont = new Font("Comic Sans MS", (float)coors.fontSize, FontStyle.Bold, GraphicsUnit.Pixel);
-        Font dataFont = new Font("Comic Sans MS", (float)coors.dataFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
+        Font labelFont = new Font("Comic Sans MS", coors.fontSize, FontStyle.Bold, GraphicsUnit.Pixel);
+        Font dataFont = new Font("Comic Sans MS", coors.dataFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
         /// <summary>
         /// nameFont is kept separate from dataFont so AdjustNameFontSize can shrink it without
         /// changing any other text.
         /// </summary>
-        Font nameFont = new Font("Comic Sans MS", (float)coors.dataFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
+        Font nameFont = new Font("Comic Sans MS", coors.dataFontSize, FontStyle.Bold, GraphicsUnit.Pixel);
         Color activeColor;
         Color inactiveColor;
         Form form;
@@ -691,9 +691,8 @@ namespace _52Pickup
         {
             IEnumerator etr = p_bdm.GetEnumerator();
             while (etr.MoveNext()) {
-                // Casting to object compares references, so only the drawer that is currently
-                // Opened is drawn.
-                if ((object)etr.Current == (object)p_bdm.Opened)
+                // Only the drawer that is currently Opened is drawn.
+                if (etr.Current == p_bdm.Opened)
                     ((ButtonDrawer)etr.Current).Draw(bufferG.Graphics);
             }
         }

@@ -82,7 +82,7 @@ namespace _52Pickup
 			{
 				for(int i = 0;i<=pstrLayout.GetUpperBound(0);i++)
 				{
-					strNextWord = (string)pstrLayout[i]; 
+					strNextWord = pstrLayout[i]; 
 
 					if(strNextWord == "ROW")
 					{
@@ -95,19 +95,19 @@ namespace _52Pickup
 						i++; i++; 
 						// Count, step, start X and start Y sit two, four, six and seven tokens
 						// after ROW. For example 3, 20, 10, 30 gives (10,30), (30,30), (50,30).
-						cntX = Convert.ToInt32((string)pstrLayout[i]);
+						cntX = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the X
 						i++; i++; 
-						incX = Convert.ToInt32((string)pstrLayout[i]);
+						incX = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the X
 						i++; i++; 
-						intX = Convert.ToInt32((string)pstrLayout[i]);
+						intX = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the blank space
 						i++; 
-						intY = Convert.ToInt32((string)pstrLayout[i]);
+						intY = Convert.ToInt32(pstrLayout[i]);
 
                         
 						x = intX;
@@ -131,19 +131,19 @@ namespace _52Pickup
 						i++; 
 						// COL uses the same offsets as ROW, but the step moves Y while X stays
 						// fixed.
-						cntY = Convert.ToInt32((string)pstrLayout[i]);
+						cntY = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the Y
 						i++; i++; 
-						incY = Convert.ToInt32((string)pstrLayout[i]);
+						incY = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the Y
 						i++; i++; 
-						intX = Convert.ToInt32((string)pstrLayout[i]);
+						intX = Convert.ToInt32(pstrLayout[i]);
 
 						// skip the blank space
 						i++; 
-						intY = Convert.ToInt32((string)pstrLayout[i]);
+						intY = Convert.ToInt32(pstrLayout[i]);
 						
 						y = intY;
 						for(int loop=1; loop<=cntY; loop++)
@@ -162,10 +162,10 @@ namespace _52Pickup
 						// skip distinguisher
 						i++;
 
-						intX = Convert.ToInt32((string)pstrLayout[i]);
+						intX = Convert.ToInt32(pstrLayout[i]);
 						// skip whitespace
 						i++; 
-						intY = Convert.ToInt32((string)pstrLayout[i]);
+						intY = Convert.ToInt32(pstrLayout[i]);
 
 						m_ptPoints[iArrayCounter].X =  intX;
 						m_ptPoints[iArrayCounter].Y =  intY;
@@ -186,26 +186,26 @@ namespace _52Pickup
 
 						// reach the cntX in the layout 
 						i++;
-						cntX = Convert.ToInt32((string)pstrLayout[i]);
+						cntX = Convert.ToInt32(pstrLayout[i]);
 
 						//  reach the cntY value in the layout
 						i++;
-						cntY = Convert.ToInt32((string)pstrLayout[i]);
+						cntY = Convert.ToInt32(pstrLayout[i]);
 
 						// reach the incX value;
 						i++; i++; 
-						incX = Convert.ToInt32((string)pstrLayout[i]);
+						incX = Convert.ToInt32(pstrLayout[i]);
 
 						// reach the incY value;
 						i++; 
-						incY = Convert.ToInt32((string)pstrLayout[i]);
+						incY = Convert.ToInt32(pstrLayout[i]);
 						
 						i++;i++; 
-						intX = Convert.ToInt32((string)pstrLayout[i]);
+						intX = Convert.ToInt32(pstrLayout[i]);
 
 						// reach the intY value
 						i++; 
-						intY = Convert.ToInt32((string)pstrLayout[i]);
+						intY = Convert.ToInt32(pstrLayout[i]);
 
 						y = intY; 
 						// Points are filled row by row. With counts 2 and 2 and steps 10 and 20

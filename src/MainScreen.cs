@@ -189,7 +189,6 @@ namespace _52Pickup
 			draw52Pickup = new Draw52Pickup(this, ref gameImages);
 
 	        animations = new AnimationManager(32 /* ms between updates */);
-			new ResourceLoader();
 
 			seedManager = new SeedManager();
 
@@ -819,9 +818,7 @@ namespace _52Pickup
 					DoWork();
 					// The next interval is timed from the end of DoWork, so a slow frame pushes
 					// later frames back instead of running extra frames to catch up.
-					long last_tmp;
-					QueryPerformanceCounter(out last_tmp);
-					now = last_tmp;
+					QueryPerformanceCounter(out now);
 				}
 			}
 		}
@@ -832,8 +829,7 @@ namespace _52Pickup
 			bool ret = false;
 			System.Reflection.Assembly asm = this.GetType().Assembly;
 			System.Resources.ResourceManager resMan = new System.Resources.ResourceManager(@"_52Pickup.resources", asm);
-			object obj = resMan.GetObject(p_strLayoutChoice);
-			byte[] contents = (byte[])obj;
+			byte[] contents = (byte[])resMan.GetObject(p_strLayoutChoice);
 			// Layout files are byte resources decoded as ASCII. An empty file returns false.
 			System.Text.ASCIIEncoding enc = new System.Text.ASCIIEncoding();
 			p_strLayoutFileContents = enc.GetString(contents);
@@ -1727,11 +1723,9 @@ namespace _52Pickup
 
 			Point pConvPoint = TranslateScreenPointToAdjustedPosition(p_pt);
 
-			int tmpWhiPlace;
 			int whiCard = pileScreenPositions.GetExposedPositionAtLocation(pConvPoint.X, pConvPoint.Y);
 			if (whiCard >= 0 && pileScreenPositions.IsCardOverlapped(whiCard) == false)
 				hit = 1;
-			tmpWhiPlace = whiCard;
 			if (coors.trickbox1.Contains(pConvPoint.X, pConvPoint.Y))
 				hit = 2;
 			if (coors.trickbox2.Contains(pConvPoint.X, pConvPoint.Y))
@@ -1752,7 +1746,7 @@ namespace _52Pickup
 					if (AOActiveData.pileStartRefCount[PILE_IDS.rightTrick] > 0)
 						if (GameStatus.selectedTrick == 2)
 							break;
-					PileCardHit(tmpWhiPlace);
+					PileCardHit(whiCard);
 					break;
 				case 2:
 					// A trick cannot be called while any card is flying into or out of it.
@@ -1858,8 +1852,7 @@ namespace _52Pickup
 			htParameters.Add("location", GameStatus.playerLocation);
 			htParameters.Add("datetime", GameStatus.lastDateTime);
 			GameStatus.internetProgress = 1;
-			string tmp = connection.CallFile("sethighscore.pl", htParameters);
-			string[] brk = tmp.Split('\n', '\t');
+			string[] brk = connection.CallFile("sethighscore.pl", htParameters).Split('\n', '\t');
 			// A reply with fewer than 3 fields leaves gameOverMessage as EndGame set it. A score
 			// id above 0 means a new high score, and the id is kept for the scoreboard page.
 			if (brk.Length >= 3)
@@ -2280,12 +2273,10 @@ namespace _52Pickup
 
 		private void ResetScores()
 		{
-			int score;
-			score = 0;
-			GameStatus.trick2Score = score;
-			GameStatus.trick1Score = score;
-			GameStatus.player2Score = score;
-			GameStatus.player1Score = score;
+			GameStatus.trick2Score = 0;
+			GameStatus.trick1Score = 0;
+			GameStatus.player2Score = 0;
+			GameStatus.player1Score = 0;
 		}
 
 		/// <summary>
@@ -3032,17 +3023,17 @@ namespace _52Pickup
 			switch ((string) ((Hashtable)e.Result)["method"])
 			{
 				case "SendFeedback":
-					GameStatus.internetResultsQueue.Enqueue("Sending feedback: " + ((string[])((Hashtable)e.Result)["result"])[0]);
+					GameStatus.internetResultsQueue.Enqueue("Sending feedback: " + retVal[0]);
 					break;
 				case "LoadInternetHighscores":
-					GameStatus.internetResultsQueue.Enqueue("Load internet highs: " + ((string[])((Hashtable)e.Result)["result"])[0]);
+					GameStatus.internetResultsQueue.Enqueue("Load internet highs: " + retVal[0]);
 					break;
 				case "SetNewNetScore":
-					GameStatus.internetResultsQueue.Enqueue("Set net score: " + ((string[])((Hashtable)e.Result)["result"])[0]);
+					GameStatus.internetResultsQueue.Enqueue("Set net score: " + retVal[0]);
 					break;
 				case "SubmitInternetSetup":
-					GameStatus.internetResultsQueue.Enqueue("New sign up: " + ((string[])((Hashtable)e.Result)["result"])[0]);
-					if (((string[])((Hashtable)e.Result)["result"])[0].CompareTo("success") == 0)
+					GameStatus.internetResultsQueue.Enqueue("New sign up: " + retVal[0]);
+					if (retVal[0].CompareTo("success") == 0)
 						GameStatus.loggedIn = true;
 					else
 						GameStatus.loggedIn = false;
@@ -3468,28 +3459,21 @@ namespace _52Pickup
 		private int DetermineRotationStepAngle(Point p_1, Point p_2)
 		{
 			float dx, dy, xprop;
-			float cardWidth;
-			int stepAngle;
-			
-			cardWidth = 37;
+			float cardWidth = 37;
 
 			dx = (p_1.X - p_2.X) * -1;
 			dy = (p_1.Y - p_2.Y) * -1;
 
 			if (Math.Abs(dx) > Math.Abs(dy))
 			{
-				xprop = cardWidth;
-				xprop = Math.Abs(dx / xprop) + 1;
+				xprop = Math.Abs(dx / cardWidth) + 1;
 			}
 			else
 			{
-				xprop = cardWidth;
-				xprop = Math.Abs(dy / xprop) + 1;
+				xprop = Math.Abs(dy / cardWidth) + 1;
 			}
 
-			stepAngle = (int) (360/xprop);
-
-			return stepAngle;
+			return (int) (360/xprop);
 		}
 
 		private void ChangeTrickScoreImage(int p_selectedTrick)

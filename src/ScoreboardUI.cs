@@ -102,7 +102,7 @@ namespace _52Pickup {
 			m_colItemBounds = new Rectangle[m_numColumns];
 
 			// Rows are 1.5 font heights, truncated: a 13-pixel font gives 19-pixel rows.
-			p_listBox.ItemHeight = (int)((float)m_font.Height * 1.5f);
+			p_listBox.ItemHeight = (int)(m_font.Height * 1.5f);
 
 			// Items are not cleared first, so rows are appended to whatever the list already
 			// holds.

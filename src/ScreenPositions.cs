@@ -125,8 +125,7 @@ namespace _52Pickup
 		/// <param name="p_iWhi">The index of the place</param>
 		public PlaceDesc GetPlace( int p_iWhi )
 		{
-			PlaceDesc pd = m_Places[p_iWhi];
-			return pd;
+			return m_Places[p_iWhi];
 		} // end method GetPlace
 
 		/// <summary>
@@ -455,7 +454,7 @@ namespace _52Pickup
 
 			if( m_iCardsLaid > 0 )
 			{
-				c = (Card)this.m_Places[this.m_iPile[m_iCardsLaid-1]].card;
+				c = this.m_Places[this.m_iPile[m_iCardsLaid-1]].card;
 			}
 
 			return c;
