@@ -286,7 +286,7 @@ namespace _52Pickup
         }
         public void DrawPile(ScreenPositions p_sp)
         {
-            DrawPositions(p_sp, 1);
+            DrawPositions(p_sp, SearchOrder.ThrowOrder);
             // Highlights appear only in the PLAYING state and are drawn after the cards so they
             // sit on top.
             if (GameStatus.state == GameStates.PLAYING) {
@@ -297,7 +297,7 @@ namespace _52Pickup
         {
             // draw blue highlights around cards at the top of the pile, excluding cards on top of the tricks
             IEnumerator etr = p_sp.GetPileEnumerator();
-            Rectangle rect = new Rectangle(0, 0, 65, 90);
+            Rectangle rect = new Rectangle(0, 0, GameSetup.cardWidth, GameSetup.cardHeight);
             // Reset moves the enumerator before the first element, so the walk always starts at
             // the beginning of the pile.
             etr.Reset();

@@ -152,7 +152,7 @@ namespace _52Pickup
 			// Set before Users.HasUsers and every later read of the local user file.
 			InternetSettings.LocalUserFile = Application.CommonAppDataPath + @"\" + InternetSettings.LocalUserFile;
 
-			GameStatus.venue = 1;
+			GameStatus.venue = VENUES.LOCAL;
 			GameStatus.numberOfPlayers = 1;
 			GameStatus.numGamesPlayed = 0;
 			GameStatus.state = GameStates.JUST_OPENED;
@@ -325,14 +325,14 @@ namespace _52Pickup
 		/// </summary>
 		private void ManageCardDropAnimation()
 		{
-			if (CardDropAnimationData.numCardsInMotion >= 10) // >= to be safe
+			if (CardDropAnimationData.numCardsInMotion >= CardDropAnimationData.maxCards) // >= to be safe
 				return;
 
 			if (DateTime.Now.Subtract(CardDropAnimationData.lastDropTime).TotalMilliseconds <= 
 					CardDropAnimationData.waitInterval)
 				return;
 
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < CardDropAnimationData.maxCards; i++)
 			{
 				if (!CardDropAnimationData.cardInMotion[i])
 				{
@@ -770,7 +770,7 @@ namespace _52Pickup
 
 
             // process any messages in the queue
-		    while (PeekMessage(ref msg, 0, 0, 0, 1) != 0)
+		    while (PeekMessage(ref msg, 0, 0, 0, (int)PeekMessageOption.PM_REMOVE) != 0)
 		    {
 		        TranslateMessage(ref msg);
                 DispatchMessage(ref msg);
@@ -778,7 +778,7 @@ namespace _52Pickup
 
 			// Counter ticks per frame. Example: a frequency of 3,000,000 gives 93,750 ticks, about
 			// 31.25 ms.
-			int ticks = (int)(frequency / 32);
+			int ticks = (int)(frequency / ANIMATION_HZ);
 			while(true)
 			{
 				// PM_NOREMOVE only checks for a message. GetMessage then takes it, and returns 0
@@ -1513,7 +1513,7 @@ namespace _52Pickup
 				csv[2] = (string)highsList.GetSelectedRowHT()["score"];
 				csv[3] = (string)highsList.GetSelectedRowHT()["seed"];
 				csv[4] = (string)highsList.GetSelectedRowHT()["date"];
-				StartNewGame(GameStatus.strLayoutChoice, 1, csv);
+				StartNewGame(GameStatus.strLayoutChoice, VENUES.LOCAL, csv);
 			}
 
 			if (GameStatus.state == GameStates.GAME_OVER)
@@ -2730,7 +2730,7 @@ namespace _52Pickup
 						ref leftTrickScreenPositions,
 						ref discardScreenPositions,
 						whiDestCard,
-						tmpCard.index, animateSpeed*((numCards-i)-1), true, 1200);
+						tmpCard.index, animateSpeed*((numCards-i)-1), true, GameSetup.cardSpeed);
 					discardScreenPositions.LayCardAtPlace(whiDestCard,
 						tmpCard);
 					discardScreenPositions.HideCard(whiDestCard);
@@ -2751,7 +2751,7 @@ namespace _52Pickup
 							new Point(leftTrickScreenPositions.GetPlace(0).xposit, leftTrickScreenPositions.GetPlace(0).yposit),
 							ref leftTrickScreenPositions,
 							ref leftTrickScreenPositions,0,
-						tmpCard.index, animateSpeed*(numCards), true, 1200);
+						tmpCard.index, animateSpeed*(numCards), true, GameSetup.cardSpeed);
 					leftTrickScreenPositions.LayCardAtPlace(0, 
 						tmpCard);
 					leftTrickScreenPositions.HideCard(leftTrickScreenPositions.NumCards-1);
@@ -2796,7 +2796,7 @@ namespace _52Pickup
 						ref rightTrickScreenPositions,
 						ref discardScreenPositions,
 						whiDestCard,
-						tmpCard.index, animateSpeed*((numCards-i)-1), true, 1200);
+						tmpCard.index, animateSpeed*((numCards-i)-1), true, GameSetup.cardSpeed);
 					discardScreenPositions.LayCardAtPlace(whiDestCard,
 						tmpCard);
 					discardScreenPositions.HideCard(whiDestCard);
@@ -2813,7 +2813,7 @@ namespace _52Pickup
 						new Point(rightTrickScreenPositions.GetPlace(0).xposit, rightTrickScreenPositions.GetPlace(0).yposit),
 						ref rightTrickScreenPositions,
 						ref rightTrickScreenPositions,0,
-						tmpCard.index, animateSpeed*(numCards), true, 1200);
+						tmpCard.index, animateSpeed*(numCards), true, GameSetup.cardSpeed);
 						rightTrickScreenPositions.LayCardAtPlace(0, 
 						tmpCard);
 					rightTrickScreenPositions.HideCard(rightTrickScreenPositions.NumCards-1);
@@ -3245,11 +3245,11 @@ namespace _52Pickup
 
 				draw52Pickup.DrawPile(pileScreenPositions);
 
-				draw52Pickup.DrawPositions(discardScreenPositions, 2);
-				draw52Pickup.DrawPositions(sourceScreenPositions, 2);
+				draw52Pickup.DrawPositions(discardScreenPositions, SearchOrder.PlaceOrder);
+				draw52Pickup.DrawPositions(sourceScreenPositions, SearchOrder.PlaceOrder);
 				draw52Pickup.DrawHooverShading(pileScreenPositions, hooverShaderData);
-				draw52Pickup.DrawPositions(leftTrickScreenPositions, 2);
-				draw52Pickup.DrawPositions(rightTrickScreenPositions, 2);
+				draw52Pickup.DrawPositions(leftTrickScreenPositions, SearchOrder.PlaceOrder);
+				draw52Pickup.DrawPositions(rightTrickScreenPositions, SearchOrder.PlaceOrder);
 
 				draw52Pickup.DrawAnimations(animations);
 				
@@ -3368,7 +3368,7 @@ namespace _52Pickup
 									int p_place, int p_info)
 		{
 			AnimateCard(p_cardIndex, p_srcPoint, p_destPoint, ref p_srcPile, ref p_destPile, 
-				p_place, p_info, 1200, false, 1200);
+				p_place, p_info, 1200, false, GameSetup.cardSpeed);
 		}
 		
 		/// <summary>
@@ -3439,7 +3439,7 @@ namespace _52Pickup
 		{
 			StraightLineAnimation anim = new StraightLineAnimation(ANIMATION_HZ);
 			anim.SetBitmap(gameImages.cardImages[p_cardIndex-1]);
-			anim.SetSpeed(3000);
+			anim.SetSpeed(GameSetup.swipeSpeed);
 			anim.SetMovement(new Point(p_srcPoint.X, p_srcPoint.Y),
 							new Point(p_destPoint.X, p_destPoint.Y));
 			anim.LoadAnimationSource();
@@ -3498,16 +3498,16 @@ namespace _52Pickup
 			{
 				// Centres the score under the 66-pixel-wide card, starting 91 below the card's
 				// top. Example: a 20-pixel score bitmap is offset 23.
-				xAdjust = leftTrickScreenPositions.GetPlace(p_placeInPile).xposit + (66-scoreBMP.Width)/2;
+				xAdjust = leftTrickScreenPositions.GetPlace(p_placeInPile).xposit + (Card.width-scoreBMP.Width)/2;
 				p1 = new Point(xAdjust,
-							leftTrickScreenPositions.GetPlace(p_placeInPile).yposit + 91);
+							leftTrickScreenPositions.GetPlace(p_placeInPile).yposit + Card.height);
 				p2 = new Point(xAdjust, (coors.scoreTrickbox1.Y) - scoreBMP.Height);
 			}
 			else
 			{
-				xAdjust = rightTrickScreenPositions.GetPlace(p_placeInPile).xposit + (66-scoreBMP.Width)/2;
+				xAdjust = rightTrickScreenPositions.GetPlace(p_placeInPile).xposit + (Card.width-scoreBMP.Width)/2;
 				p1 = new Point(xAdjust, 
-							rightTrickScreenPositions.GetPlace(p_placeInPile).yposit + 91);
+							rightTrickScreenPositions.GetPlace(p_placeInPile).yposit + Card.height);
 				p2 = new Point(xAdjust, 
 							 (coors.scoreTrickbox2.Y) - scoreBMP.Height);
 			}
