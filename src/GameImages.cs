@@ -49,10 +49,6 @@ namespace _52Pickup
         public Bitmap drbtnChangePlayerBMP;
         public Bitmap drbtnLogInBMP;
         public Bitmap drbtnLogOutBMP;
-        /// <summary>
-        /// GameSetup spells this one drbtnStatusInternetBMP, so a search by this name misses the
-        /// file constant.
-        /// </summary>
         public Bitmap drbtnInternetStatusBMP;
         public Bitmap drbtnFPPlayPhraseBMP;
         public Bitmap drbtnFPLayoutFrameBMP;

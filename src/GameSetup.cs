@@ -56,7 +56,7 @@ namespace _52Pickup
         public const string drbtnChangePlayerBMP = "btn-change-player.png";
         public const string drbtnLogInBMP = "btn-log-in.png";
         public const string drbtnLogOutBMP = "btn-log-out.png";
-        public const string drbtnStatusInternetBMP = "btn-internet-status.png";
+        public const string drbtnInternetStatusBMP = "btn-internet-status.png";
         public const string drbtnFPPlayPhraseBMP = "btn-play-phrase.png";
         public const string drbtnFPLayoutFrameBMP = "layout-frame-icon.png";
         public const string drbtnFPLayoutOverlapBMP = "layout-overlap-icon.png";
@@ -72,8 +72,8 @@ namespace _52Pickup
         // deal list
         public const string pileFile = "pilelist.txt";
         // script files
-        public const string net_gethightscores_CGIFile = "gethighscores.pl";
-        public const string net_sethightscore_CGIFile = "sethighscore.pl";
+        public const string net_gethighscores_CGIFile = "gethighscores.pl";
+        public const string net_sethighscore_CGIFile = "sethighscore.pl";
         public const string net_feedbackInGame_CGIFile = "feedbackInGame.pl";
         // setup values for basic game frame
         public const int minimalWindowSizeX = 800;
