@@ -45,8 +45,7 @@ namespace _52Pickup
                 // Reads in 256-character chunks until Read returns 0 at the end of the stream.
                 while (charsRead > 0)
                 {
-                    string newstr = new string(rstr, 0, charsRead);
-                    strRet += newstr;
+                    strRet += new string(rstr, 0, charsRead);
                     charsRead = reader.Read(rstr, 0, 256);
                 }
                 reader.Close();

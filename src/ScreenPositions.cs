@@ -413,10 +413,8 @@ namespace _52Pickup
 			bool bret = false;
 			IEnumerator enumer = this.GetEnumerator();
 			enumer.Reset();
-			int i=0;
 			while( enumer.MoveNext() )
 			{
-				i++;
 				if(this.m_Places[p_iWhi].state != (int) PlaceStates.EMPTY
 					&& ((PlaceDesc)enumer.Current).state != (int) PlaceStates.EMPTY
 					&& ((PlaceDesc)enumer.Current).xposit >= this.m_Places[p_iWhi].xposit - 64
