@@ -13,7 +13,7 @@ namespace _52Pickup {
 		/// running.
 		/// </summary>
 		public static string LocalUserFile = "users.xml";
-		public static int HighScoreAccessInterval = 0; //days
+		public static int HighScoreAccessInterval = 0; //seconds
 	}
 
 }

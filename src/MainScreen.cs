@@ -2191,7 +2191,7 @@ namespace _52Pickup
 			{
 				// first try the layout file from a resource
 				if (!LoadLayoutFileFromResource(GameStatus.strLayoutChoice, ref strLayoutFileContents))
-					throw new ArgumentOutOfRangeException("Not a valid drBtnLayout");
+					throw new ArgumentOutOfRangeException("Not a valid layout");
 				
 				// from here down we will use the high scores associated with this particular layout
 				localScoreBoard.board = GameStatus.strLayoutChoice;

@@ -5,7 +5,7 @@ using System.Drawing;
 namespace _52Pickup
 {
 	/// <summary>
-	/// Zhis struct describes and aids in the calculation of a positioned card's
+	/// This struct describes and aids in the calculation of a positioned card's
 	/// place on the screen and its functional usage.
 	/// </summary>
 	public struct PlaceDesc
@@ -521,7 +521,7 @@ namespace _52Pickup
 
 
 		/// <summary>
-		/// Like the above, but goes path by path through the pile describing the p0sitions
+		/// Like the above, but goes path by path through the pile describing the positions
 		/// for their assocaited were-cards at each of the places.
 		/// </summary>
 		private class ScreenPositionsPileEnumerator : IEnumerator
