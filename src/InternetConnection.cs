@@ -49,7 +49,6 @@ namespace _52Pickup
                     charsRead = reader.Read(rstr, 0, 256);
                 }
                 reader.Close();
-                response.Close();
             }
             catch (WebException ce)
             {
@@ -64,7 +63,8 @@ namespace _52Pickup
             }
             finally
             {
-                // Closing the response also closes its stream, when reading it failed.
+                // The response is closed here on every path, which also closes its stream when
+                // reading it failed.
                 if (response != null)
                     response.Close();
             }
